@@ -77,7 +77,7 @@ public class A_PickALettersInSilabes : MainGameScript {
 
     private void ReListenButtonClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.LEFT_MOUSE_DOWN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             if (reListenSound != null) 
             {
@@ -157,7 +157,7 @@ public class A_PickALettersInSilabes : MainGameScript {
     {
         // A wrong circle is ignored after its first tap, so it costs one bad sound only once per
         // round.
-        if (type == MouseEventType.LEFT_MOUSE_DOWN && canClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.DOWN && canClick && !alreadyClicked.Contains(target))
         {
             if (target.GetComponent<CircleController>().isGood)
             {

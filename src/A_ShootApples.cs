@@ -85,7 +85,7 @@ public class A_ShootApples : MainGameScript
 
     private void SpikeClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.LEFT_MOUSE_DOWN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // Unsubscribed while flying, so repeated taps cannot restart the tween; ResetSpike
             // subscribes again.

@@ -24,7 +24,7 @@ public class AnimalController : MonoBehaviour
 
     private void PhotoBombAnimalController_MouseEvent(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.LEFT_MOUSE_DOWN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // Only one move per animal, because the object is hidden afterwards.
             canClick = false;

@@ -120,7 +120,7 @@ public class AntGettingFood : MainGameScript {
 	}
 
 	private void PotionClicked (GameObject target, MouseEventType type){
-		if (type == MouseEventType.MouseClick && canClick){
+		if (type == MouseEventType.CLICK && canClick){
 			sManager.Play(clickFXClip);
 			// The item's parent is hidden so its circle disappears along with it.
 			target.transform.parent.gameObject.SetActive(false);
@@ -129,7 +129,7 @@ public class AntGettingFood : MainGameScript {
 	}
 
 	private void RollerSkateClicked (GameObject target, MouseEventType type){
-		if (type == MouseEventType.MouseClick && canClick){
+		if (type == MouseEventType.CLICK && canClick){
 			sManager.Play(clickFXClip);
 			target.transform.parent.gameObject.SetActive(false);
 			Instantiate(rollerSkatePrefab, target.transform.parent.position, Quaternion.identity);
@@ -137,7 +137,7 @@ public class AntGettingFood : MainGameScript {
 	}
 
 	private void LetterClicked (ObjectSequence target, MouseEventType type){
-		if (type == MouseEventType.MouseClick && canClick){
+		if (type == MouseEventType.CLICK && canClick){
 			target.transform.parent.gameObject.SetActive(false);
 			// A letter showing child 0 is a correct one and drops a crumb, any other costs a life.
 			if (target.CurrentChildIndex == 0){

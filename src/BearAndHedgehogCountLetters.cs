@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using EduUtils;
-using EduUtils.Animation;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Interface;
@@ -115,7 +114,7 @@ public class BearAndHedgehogCountLetters : MainGameScript
 
 	void BearCircleClicked(ObjectSequence target, MouseEventType type)
 	{
-		if (type == MouseEventType.PointerClick)
+		if (type == MouseEventType.CLICK)
 		{
 			
 			// Children of a circle's sequence are ordered so that the child index equals the
@@ -211,7 +210,7 @@ public class BearAndHedgehogCountLetters : MainGameScript
 
 	void HedgehogCircleClicked(ObjectSequence target, MouseEventType type)
 	{
-		if (type == MouseEventType.PointerClick)
+		if (type == MouseEventType.CLICK)
 		{
 			
 			if (canClick && canHedgehogCirclesClick && !alreadyClicked.Contains(target.gameObject) )
@@ -297,7 +296,7 @@ public class BearAndHedgehogCountLetters : MainGameScript
 	/// </summary>
 	void AnimalClicked(ObjectSequence target, MouseEventType type)
 	{
-		if (type == MouseEventType.PointerClick)
+		if (type == MouseEventType.CLICK)
 		{
 			if (canClick)
 			{

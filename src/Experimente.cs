@@ -1,6 +1,5 @@
 using DG.Tweening;
 using EduUtils.Events;
-using EduUtils.Game;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
 using EduUtils.Visual;

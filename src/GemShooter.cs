@@ -70,7 +70,7 @@ public class GemShooter : MainGameScript
 
         // Colors are drawn from the prefab's child sequence, so effects must have one entry per
         // child index.
-        gemColorRandom = Randomizer.CreateRandomizer<RandomizerRules.SemiRandom>(gemPrefab.children, false);
+        gemColorRandom = Randomizer.CreateRandomizer<EduUtils.GameUtil.RandomizerRules.SemiRandom>(gemPrefab.children, false);
         generateGems();
         addGemToShooter();
     }

@@ -229,7 +229,7 @@ public class HangmanFishVersion : EduUtils.Interface.MainGameScript
 	/// <param name="type">         Tipul de eveniment.    </param>
 	private void LetterClicked(GameObject target, EduUtils.Events.MouseEventType type)
 	{
-		if (type == EduUtils.Events.MouseEventType.MOUSE_UP && canClick == true)
+		if (type == EduUtils.Events.MouseEventType.UP && canClick == true)
 		{
 			int goodSilabeFound = 0;
 

@@ -74,7 +74,7 @@ public class MakeDesert : MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.Click:
+            case MouseEventType.CLICK:
                 {
                     if (canClick)
                     {
@@ -246,7 +246,7 @@ public class MakeDesert : MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.Click:
+            case MouseEventType.CLICK:
                 {
                     if (canClick)
                     {

@@ -67,7 +67,7 @@ public class N_CatchNuts : MainGameScript {
 
 
     private void NutClicked(GameObject target, MouseEventType type) {
-        if (type == MouseEventType.MOUSE_DOWN && canClick) {
+        if (type == MouseEventType.DOWN && canClick) {
             // Only the nut that is currently blinking reacts. Taps on any other nut are ignored.
             int targetIndex = System.Array.IndexOf<GameObject>(nuts, target);
 

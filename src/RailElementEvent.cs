@@ -1,6 +1,5 @@
 using UnityEngine;
 using EduUtils.Events;
-using EduUtils.Utility;
 using EduUtils.Native;
 
 /// <summary>

@@ -9,7 +9,6 @@ using System.Linq;
 using EduUtils.GameUtil;
 
 using EduUtils.Events;
-using EduUtils.Utility;
 using EduUtils;
 /// <summary>
 /// 

@@ -82,7 +82,7 @@ public class RebusLitere : MainGameScript
     {
         // alreadyClicked is emptied on every grid click, so this check blocks a picture only
         // between a wrong letter and the next grid click.
-        if (type == MouseEventType.down && canClick && canBookImageClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.DOWN && canClick && canBookImageClick && !alreadyClicked.Contains(target))
         {
             // ResetBookImages stops the pulse coroutine and tweens before the chosen picture is
             // shrunk to the selected scale.
@@ -248,7 +248,7 @@ public class RebusLitere : MainGameScript
 
     void GridCellClicked(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.down && canClick && canLettersClick)
+        if (type == MouseEventType.DOWN && canClick && canLettersClick)
         {
             sManager.Play(clickFXClip);
             alreadyClicked = new List<ObjectSequence>();

@@ -97,7 +97,7 @@ public class RecipeController : MonoBehaviour
     {
         switch (type)
         {
-            case MouseEventType.Click:
+            case MouseEventType.CLICK:
                 {
                     // Reacts only when a listener is attached. The handler is removed so the
                     // recipe cannot be picked twice.

@@ -81,7 +81,7 @@ public class ShootOwlsLevelManager : MainGameScript
 
     void ReplayLevel(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.PointerClick)
+        if (type == MouseEventType.CLICK)
         {
             if (canClick)
             {

@@ -86,7 +86,7 @@ public class StopVolcanoEruptions : MainGameScript
     void ImageClicked(ObjectSequence target, MouseEventType type)
     {
         // capture mousedown event
-        if(type == MouseEventType.Down)
+        if(type == MouseEventType.DOWN)
         {
             if(canClick)
             {

@@ -1,19 +1,8 @@
 using UnityEngine;
 using EduUtils.Visual;
-using UnityEngine.UI;
-using TMPro;
-using EduUtils.Accounts;
-using EduSoft.Json;
 using EduUtils.Events;
 using EduUtils.GameUtil;
-using EduUtils.Hub;
 using EduUtils.Interface;
-using EduUtils.Network.Connections;
-using EduUtils.Server.DTO.Activities.RequestResponse;
-using EduUtils.Server.DTO.Session;
-using EduUtils.Interface.Achievements;
-using EduUtils.Interface.Redeem.Hub;
-using EduUtils.Interface.Redeem.Specter;
 using EduUtils.Sound;
 using DG.Tweening;
 
