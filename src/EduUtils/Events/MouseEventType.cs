@@ -1,0 +1,10 @@
+namespace EduUtils.Events
+{
+    public enum MouseEventType
+    {
+        DOWN,
+        UP,
+        CLICK,
+        DOUBLE_CLICK
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public static class GameObjectExtensions
+{
+    /// <summary>
+    /// The object's T component; one is added if it has none.
+    /// </summary>
+    public static T GetOrAddComponent<T>(this GameObject go) where T : Component
+    {
+        T component = go.GetComponent<T>();
+        if (component == null)
+            component = go.AddComponent<T>();
+        return component;
+    }
+}

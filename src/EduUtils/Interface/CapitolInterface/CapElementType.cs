@@ -1,0 +1,8 @@
+namespace EduUtils.Interface.CapitolInterface
+{
+    public enum CapElementType
+    {
+        LESSON,
+        GAME
+    }
+}

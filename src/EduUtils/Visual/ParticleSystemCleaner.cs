@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace EduUtils.Visual
+{
+    /// <summary>
+    /// Raises ParticleSystemDone once its ParticleSystem (on it or a child) has no particle alive,
+    /// then destroys its GameObject. It never raises in the frame it was instantiated, so handlers
+    /// added right after Instantiate are called. With no ParticleSystem the effect counts as ended.
+    /// </summary>
+    public class ParticleSystemCleaner : ParticleSystemEvent
+    {
+        private bool firstFrameSeen;
+        private bool done;
+
+        private void Update()
+        {
+            if (done)
+                return;
+            if (!firstFrameSeen)
+            {
+                firstFrameSeen = true;
+                return;
+            }
+
+            // IsAlive() also counts the system's child systems.
+            ParticleSystem ps = GetComponentInChildren<ParticleSystem>();
+            if (ps != null && ps.IsAlive())
+                return;
+
+            done = true;
+            RaiseParticleSystemDone();
+            Destroy(gameObject);
+        }
+    }
+}

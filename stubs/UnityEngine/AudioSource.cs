@@ -1,0 +1,43 @@
+// Stand-in for the Unity engine (UnityEngine.AudioSource): "plays" a clip for its length; Play is logged in Player.Played.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        public bool mute;
+
+        private bool started;
+        private float startTime;
+
+        /// <summary>True from Play until the clip's length has passed (always while looping) or Stop.</summary>
+        public bool isPlaying
+        {
+            get
+            {
+                if (!started || clip == null)
+                {
+                    return false;
+                }
+                return loop || Time.time < startTime + clip.length;
+            }
+        }
+
+        public void Play()
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            started = true;
+            startTime = Time.time;
+            Player.Played.Add(clip.name);
+        }
+
+        public void Stop()
+        {
+            started = false;
+        }
+    }
+}

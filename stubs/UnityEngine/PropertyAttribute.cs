@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine (UnityEngine.PropertyAttribute): base of inspector field attributes.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public abstract class PropertyAttribute : Attribute
+    {
+        protected PropertyAttribute()
+        {
+        }
+    }
+}
