@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Collider2D): a 2D shape whose world bounds follow its transform.
-using System;
 
 namespace UnityEngine
 {

@@ -175,6 +175,10 @@ namespace UnityEngine
             {
                 Awaken(mb);
             }
+            else if (c is ParticleSystem && c.gameObject.activeInHierarchy)
+            {
+                ((ParticleSystem)c).OnBecameActive();
+            }
         }
 
         /// <summary>go has just become active in the hierarchy: Awake (first time) or OnEnable down its active subtree.</summary>
@@ -186,6 +190,10 @@ namespace UnityEngine
             }
             foreach (Component c in go.components.ToArray())
             {
+                if (c is ParticleSystem && !c.destroyed && go.activeInHierarchy)
+                {
+                    ((ParticleSystem)c).OnBecameActive();
+                }
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.destroyed || !go.activeInHierarchy)
                 {
