@@ -129,9 +129,8 @@ public class BearPinball : MainGameScript
             {
 
                 score++;
-                // The check is strict, so the win comes on score goodCirclesToWin plus 1, which is
-                // 7 with the default of 6.
-                if (score > goodCirclesToWin)
+                // The win comes on score goodCirclesToWin, which is 6 with the default.
+                if (score >= goodCirclesToWin)
                 {
                     CancelInvoke();
                     canClick = false;

@@ -55,7 +55,7 @@ public class DrawSunLight : MonoBehaviour
         for(int i = 0;i < letters.Length; i++)
         {
             // The last letter is forced bad when none before it was, so every level has at least
-            // one bad letter. It also gets no trigger handler or circle setup, unlike the others.
+            // one bad letter.
             if (i == letters.Length - 1 && !wrongLetter)
             {
                 if (!rndBadLetter.randomRule.hasNumbersLeft())
@@ -75,6 +75,7 @@ public class DrawSunLight : MonoBehaviour
                         rndBadLetter.randomRule.Reset();
                     letters[i].setCurrentChildIndex(rndBadLetter.getRandom(false));
                 }
+            }
                 letters[i].gameObject.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += LetterTriggerEntered;
                 ObjectSequence circle = null;
                 foreach (Transform t in letters[i].transform)
@@ -90,7 +91,6 @@ public class DrawSunLight : MonoBehaviour
 
                 if (circle != null)
                     circle.setCurrentChildIndex(Random.Range(0, circle.children.Length-1));
-            }
 
         }
 
@@ -157,6 +157,8 @@ public class DrawSunLight : MonoBehaviour
             // Killing without completing stops the clock so EndLevel does not also report a loss.
             clockArrow.DOKill(false);
             Debug.Log("Sun reached flower");
+            if (DoSound != null)
+                DoSound(1);
             Instantiate(smileyEffectPrefab, new Vector3(flower.transform.position.x,flower.transform.position.y+1,0),Quaternion.identity);
             flower.setCurrentChildIndex(1);
             cannotDraw = true;

@@ -61,7 +61,7 @@ public class GoldMiner : EduUtils.Interface.MainGameScript
 		// Keeps the run time at or below the spawn interval, so one run has finished before the
 		// next InvokeRepeating call.
 		if (bursucRunSpeed > bursucTimer)
-			bursucRunSpeed = bursucTimer + 1;
+			bursucRunSpeed = bursucTimer;
 
 		bursucInitialXCoord = bursuc.transform.position.x;
 
@@ -271,13 +271,13 @@ public class GoldMiner : EduUtils.Interface.MainGameScript
 			canPlaceNext = true;
 
 			var tempItem = Instantiate(goodItems[0]);			
-			totalGoods++;
 
 			// random if the item is a good or bad one
 			if (Random.value < 0.5f)
 			{
 				tempItem.letters.setCurrentChildIndex(Random.Range(0, 2));	
 				tempItem.good = true;
+				totalGoods++;
 			}
 			else
 			{
@@ -316,9 +316,8 @@ public class GoldMiner : EduUtils.Interface.MainGameScript
 		}
 
 		
-		// totalGoods is incremented for every generated item, good or bad, so this only
-		// regenerates when itemsToGenPerLevel is below 2. Regenerating skips asked++, so such a
-		// level is not counted.
+		// totalGoods counts the good items only: a level with fewer than two is regenerated.
+		// Regenerating skips asked++, so such a level is not counted.
 		if (totalGoods < 2)
 			StartCoroutine(putQ());
 		else

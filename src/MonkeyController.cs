@@ -144,6 +144,7 @@ public class MonkeyController : MainGameScript {
 		thisSequence.setCurrentChildIndex(0);
 		// Puts the monkey back on the first rope at its grab pose after a lost life.
 		thisTransform.parent = firstRopeTransform;
+		parentTransform = firstRopeTransform.parent;
 		thisTransform.localPosition = firstRopeGrabPosition.localPosition;
 		thisTransform.rotation = firstRopeGrabPosition.rotation;
 		polygonCollider2D.enabled = true;

@@ -136,6 +136,7 @@ public class RailGameLevel : MonoBehaviour {
         pathPositions.Add(startGridPoint.activeRail.getExitCollider(null).transform.position);
         bool finished=false;
         BoxCollider2D lastCollider = null;
+        HashSet<BoxCollider2D> entrances = new HashSet<BoxCollider2D>();//a loop comes back through one of these
         while (!finished)
         {
             int currentIndex = orderedList.Count - 1;
@@ -148,8 +149,8 @@ public class RailGameLevel : MonoBehaviour {
             // that exit.
             GridPoint[] neighorPositions = grid.getNeighbors(grid.getPositionOfDirectChild(orderedList[currentIndex]), false);//search neigboring element by using the grid
             PathCollision startCollision=checkCollisions(lastCollider, neighorPositions);//check and map the associated element to the exit of the previous element
-            // Nothing touches the exit, so the path breaks here and the train may not leave.
-            if (startCollision == null)// no element found
+            // Nothing touches the exit (or it loops back), so the path breaks here and the train may not leave.
+            if (startCollision == null || !entrances.Add(startCollision.collider))// no element found, or a loop
             {
                 finished = true;
 				Debug.Log("Path terminates wrong:" + orderedList[currentIndex]);
@@ -161,7 +162,7 @@ public class RailGameLevel : MonoBehaviour {
                 lastCollider = startCollision.collider;
                 orderedList.Add(startCollision.target.parentElement);//add it to the ordered list so that the train can be moved along this path
 				pathPositions.Add(startCollision.collider.transform.position);
-                // The walk ends only at the end station or at a break; nothing else stops it.
+                // The walk ends at the end station, at a break, or at a loop back to a passed entrance.
                 if (startCollision.target.parentElement==endGridPoint)// reached the end station, good!
                 {
                     finished = true;

@@ -59,7 +59,7 @@ public class ShootOwls : MonoBehaviour
             }
         }
 
-        if (isAllOut)
+        if (isAllOut && canClick)
         {
             // Sound type 1 asks the manager for the level-done sound.
             DoSound?.Invoke(1);

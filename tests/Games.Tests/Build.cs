@@ -51,11 +51,15 @@ static class Build
         return go.AddComponent<ObjectSequence>();
     }
 
-    /// <summary>An inactive effect prefab: a ParticleSystemCleaner whose particles last seconds.</summary>
+    /// <summary>
+    /// An effect prefab: a ParticleSystemCleaner whose particles last seconds. It sits under an
+    /// inactive holder, like an asset out of the scene, so it never runs but its clones do.
+    /// </summary>
     public static ParticleSystemCleaner Effect(string name = "effect", float seconds = 0.5f)
     {
-        GameObject go = Obj(name);
-        go.SetActive(false);
+        GameObject assets = Obj("prefabs");
+        assets.SetActive(false);
+        GameObject go = Obj(name, 0, 0, assets.transform);
         ParticleSystem ps = go.AddComponent<ParticleSystem>();
         ParticleSystem.MainModule main = ps.main;
         main.duration = seconds;
