@@ -47,6 +47,8 @@ public class AntGettingFoodTests
             {
                 c.transform.parent = circle;
             }
+            g.potions[i].SetActive(false);
+            g.rollerSkates[i].SetActive(false);
         }
         g.groundHole = Build.Box("hole", 8, -4);
         g.groundHole.GetComponent<Collider2D>().isTrigger = true;
@@ -78,7 +80,7 @@ public class AntGettingFoodTests
     public void CrumbsInTheHoleWin()
     {
         Player.Reset();
-        Random.InitState(3);
+        Random.InitState(1);
         AntGettingFood g = Scene(3);
         Player.Step();
         Collider2D hole = g.groundHole.GetComponent<Collider2D>();

@@ -95,6 +95,7 @@ public class ChapterScreenTests
         finally
         {
             ActionList.currentChapter = null;
+            ActionList.currentChapterIndex = 0;
         }
     }
 }
