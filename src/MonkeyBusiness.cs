@@ -188,6 +188,7 @@ public class MonkeyBusiness : MainGameScript
                 if (!rndBadMonkeyPicture.randomRule.hasNumbersLeft()) { rndBadMonkeyPicture.randomRule.Reset(); }
                 pic = rndBadMonkeyPicture.getRandom();
             } while (picturesTook.Contains(pic));
+            picturesTook.Add(pic);
 
             monkeyPictures[x].setCurrentChildIndex(pic);
 

@@ -107,8 +107,14 @@ public class AntGettingFoodTests
 
         Player.Run(1);
         Player.Click(g.rollerSkates.Single(p => p.activeInHierarchy));
-        Player.Touch(ant, Col("roller_skates(Clone)"));
-        Assert.Equal(5, g.antController.platformCharacter2D.m_MaxSpeed);
+        // The skates fall against a wall, which takes them: the ant keeps its speed.
+        StopAntWallController wall = Build.Box("wall", 9, 0).AddComponent<StopAntWallController>();
+        wall.thisBoxCollider2D = wall.GetComponent<BoxCollider2D>();
+        Player.Step();
+        Player.Touch(wall.thisBoxCollider2D, Col("roller_skates(Clone)"));
+        Player.Step();
+        Assert.Null(GameObject.Find("roller_skates(Clone)"));
+        Assert.Equal(10, g.antController.platformCharacter2D.m_MaxSpeed);
         for (int i = 0; i < 2; i++)
         {
             Player.Click(Shown(g, true).gameObject);

@@ -88,7 +88,7 @@ public class GoldMinerTests
     public void GoodItemsHauledInWinTwoLevels()
     {
         Player.Reset();
-        Random.InitState(5);
+        Random.InitState(8);  // draws a level with fewer than two good items: it is drawn again
         GoldMiner m = Scene(2, 3, 100);
         Player.Run(1.5f);
         Assert.True(m.canClick);
