@@ -16,8 +16,7 @@ namespace EduUtils.Characters
                 return;
             float x = (Input.GetKey(KeyCode.RightArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.LeftArrow) ? 1f : 0f);
             float y = (Input.GetKey(KeyCode.UpArrow) ? 1f : 0f) - (Input.GetKey(KeyCode.DownArrow) ? 1f : 0f);
-            if (x != 0f || y != 0f)
-                transform.position += new Vector3(x, y, 0f) * (speed * Time.deltaTime);
+            transform.position += new Vector3(x, y, 0f) * (speed * Time.deltaTime);
         }
     }
 }

@@ -14,17 +14,12 @@ namespace EduUtils.Events
 
         protected void OnTriggerEnter2D(Collider2D other)
         {
-            // Invoked from a copy: handlers may unsubscribe or destroy this object meanwhile.
-            Action<ColliderEventSystem, Collider2D> handlers = TriggerEntered;
-            if (handlers != null)
-                handlers(this, other);
+            TriggerEntered?.Invoke(this, other);
         }
 
         protected void OnCollisionEnter2D(Collision2D collision)
         {
-            Action<ColliderEventSystem, Collider2D> handlers = ColliderEntered;
-            if (handlers != null)
-                handlers(this, collision.collider);
+            ColliderEntered?.Invoke(this, collision.collider);
         }
     }
 }

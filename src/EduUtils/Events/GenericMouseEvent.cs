@@ -13,9 +13,7 @@ namespace EduUtils.Events
 
         protected override void RaiseMouseEvent(MouseEventType type)
         {
-            Action<T, MouseEventType> handlers = MouseEvent;
-            if (handlers != null)
-                handlers(GetComponent<T>(), type);
+            MouseEvent?.Invoke(GetComponent<T>(), type);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace EduUtils.Events
     /// </summary>
     public abstract class MouseEventSource : MonoBehaviour
     {
-        public const float DoubleClickTime = 0.3f;
+        private const float DoubleClickTime = 0.3f;
 
         private float lastClickTime = float.NegativeInfinity;
 

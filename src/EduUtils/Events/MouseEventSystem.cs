@@ -12,10 +12,7 @@ namespace EduUtils.Events
 
         protected override void RaiseMouseEvent(MouseEventType type)
         {
-            // The event is invoked from a copy, so handlers may unsubscribe while it runs.
-            Action<GameObject, MouseEventType> handlers = MouseEvent;
-            if (handlers != null)
-                handlers(gameObject, type);
+            MouseEvent?.Invoke(gameObject, type);
         }
     }
 }

@@ -17,9 +17,6 @@ namespace EduUtils.GameUtil
             get { return grid[row]; }
         }
 
-        /// <summary>
-        /// Number of rows.
-        /// </summary>
         public int Length
         {
             get { return grid.Length; }
@@ -66,12 +63,11 @@ namespace EduUtils.GameUtil
         /// </summary>
         public GridPoint getPositionOfDirectChild(T child)
         {
-            EqualityComparer<T> comparer = EqualityComparer<T>.Default;
             for (int row = 0; row < grid.Length; row++)
             {
                 for (int col = 0; col < grid[row].Length; col++)
                 {
-                    if (comparer.Equals(grid[row][col], child))
+                    if (Equals(grid[row][col], child))
                         return new GridPoint(row, col);
                 }
             }

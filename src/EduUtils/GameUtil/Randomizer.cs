@@ -12,7 +12,7 @@ namespace EduUtils.GameUtil
     {
         public RandomRule randomRule;
 
-        public Randomizer(int min, int max, RandomRule rule, bool flag = false)
+        public Randomizer(int min, int max, RandomRule rule, bool flag)
         {
             rule.Init(min, max);
             randomRule = rule;

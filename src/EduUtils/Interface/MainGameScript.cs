@@ -17,7 +17,6 @@ namespace EduUtils.Interface
 
         public void die(int result)
         {
-            // Only the first call ends the game; later calls are ignored.
             if (Result.HasValue)
                 return;
             Result = result;

@@ -29,10 +29,8 @@ namespace EduUtils.Sound
 
         public void Play()
         {
-            if (source == null)
-                return;
-            source.clip = SoundClip.Clip;
-            source.Play();
+            if (source != null)
+                source.Play();
         }
 
         public void Stop()

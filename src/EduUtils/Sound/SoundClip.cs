@@ -3,17 +3,15 @@ using UnityEngine;
 namespace EduUtils.Sound
 {
     /// <summary>
-    /// A clip registered with the SoundManager, in its layer.
+    /// A clip registered with the SoundManager.
     /// </summary>
     public class SoundClip
     {
         public AudioClip Clip { get; private set; }
-        public SoundLayer Layer { get; private set; }
 
-        public SoundClip(AudioClip clip, SoundLayer layer)
+        public SoundClip(AudioClip clip)
         {
             Clip = clip;
-            Layer = layer;
         }
     }
 }

@@ -4,21 +4,19 @@ using UnityEngine;
 namespace EduUtils.Sound
 {
     /// <summary>
-    /// Holds the game's clips by layer and plays them through AudioSources on a GameObject
-    /// of its own. Games call reset() first so clips of the previous game are not reused.
+    /// Plays the game's clips through AudioSources on a GameObject of its own. Games call reset()
+    /// first so sounds of the previous game are not reused.
     /// </summary>
     public class SoundManager
     {
         private static SoundManager instance;
 
-        private readonly List<SoundLayer> layers = new List<SoundLayer>();
+        private readonly SoundLayer[] layers = { new SoundLayer(Sounds.SFX), new SoundLayer(Sounds.VOICE) };
         private readonly List<AudibleSound> sounds = new List<AudibleSound>();
         private GameObject host;
 
         private SoundManager()
         {
-            layers.Add(new SoundLayer(Sounds.SFX));
-            layers.Add(new SoundLayer(Sounds.VOICE));
         }
 
         public static SoundManager getInstance()
@@ -29,7 +27,7 @@ namespace EduUtils.Sound
         }
 
         /// <summary>
-        /// Drops the instance with its clips and stops what it plays. Safe with no instance.
+        /// Drops the instance with its sounds and stops what it plays. Safe with no instance.
         /// </summary>
         public static void reset()
         {
@@ -52,30 +50,12 @@ namespace EduUtils.Sound
 
         public SoundClip addSound(AudioClip clip, string layerName = Sounds.SFX)
         {
-            SoundLayer layer = getLayerByName(layerName);
-            if (layer == null)
-            {
-                layer = new SoundLayer(layerName);
-                layers.Add(layer);
-            }
-            return addSound(clip, layer);
-        }
-
-        private SoundClip addSound(AudioClip clip, SoundLayer layer)
-        {
-            SoundClip soundClip = new SoundClip(clip, layer);
-            layer.Clips.Add(soundClip);
-            return soundClip;
+            return new SoundClip(clip);
         }
 
         public SoundClip[] addSounds(AudioClip[] clips, SoundLayer layer)
         {
-            SoundClip[] result = new SoundClip[clips.Length];
-            for (int i = 0; i < clips.Length; i++)
-            {
-                result[i] = addSound(clips[i], layer);
-            }
-            return result;
+            return System.Array.ConvertAll(clips, clip => new SoundClip(clip));
         }
 
         /// <summary>

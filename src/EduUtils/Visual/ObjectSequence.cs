@@ -21,7 +21,6 @@ namespace EduUtils.Visual
         [SerializeField]
         private uint currentChildIndex;
 
-        [NonSerialized]
         private bool initialized;
 
         public event Action<ObjectSequence, uint> CurrentChildChanged;

@@ -10,12 +10,9 @@ namespace EduUtils.Visual
     public class ParticleSystemCleaner : ParticleSystemEvent
     {
         private bool firstFrameSeen;
-        private bool done;
 
         private void Update()
         {
-            if (done)
-                return;
             if (!firstFrameSeen)
             {
                 firstFrameSeen = true;
@@ -27,7 +24,6 @@ namespace EduUtils.Visual
             if (ps != null && ps.IsAlive())
                 return;
 
-            done = true;
             RaiseParticleSystemDone();
             Destroy(gameObject);
         }

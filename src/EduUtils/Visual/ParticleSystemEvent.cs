@@ -12,8 +12,7 @@ namespace EduUtils.Visual
 
         protected void RaiseParticleSystemDone()
         {
-            if (ParticleSystemDone != null)
-                ParticleSystemDone(this);
+            ParticleSystemDone?.Invoke(this);
         }
     }
 }

@@ -10,15 +10,6 @@ namespace EduUtils.GameUtil.RandomizerRules
     {
         private readonly List<int> left = new List<int>();
 
-        public NoRepeatRandom()
-        {
-        }
-
-        public NoRepeatRandom(int min, int max)
-        {
-            Init(min, max);
-        }
-
         public override bool hasNumbersLeft()
         {
             return left.Count > 0;

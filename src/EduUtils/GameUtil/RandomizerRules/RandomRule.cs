@@ -8,7 +8,7 @@ namespace EduUtils.GameUtil.RandomizerRules
         protected int min;
         protected int max;
 
-        public virtual void Init(int min, int max)
+        public void Init(int min, int max)
         {
             this.min = min;
             this.max = max;

@@ -3,10 +3,8 @@ namespace EduUtils.GameUtil.RandomizerRules
     /// <summary>
     /// Never runs out: draws each value once per cycle and starts the next cycle by itself.
     /// </summary>
-    public class SemiRandom : RandomRule
+    public class SemiRandom : NoRepeatRandom
     {
-        private readonly NoRepeatRandom bag = new NoRepeatRandom();
-
         public SemiRandom()
         {
         }
@@ -16,25 +14,9 @@ namespace EduUtils.GameUtil.RandomizerRules
             Init(min, max);
         }
 
-        public override void Init(int min, int max)
-        {
-            bag.Init(min, max);
-            base.Init(min, max);
-        }
-
         public override bool hasNumbersLeft()
         {
             return min <= max;
-        }
-
-        public override void Reset()
-        {
-            bag.Reset();
-        }
-
-        public override int next()
-        {
-            return bag.next();
         }
     }
 }

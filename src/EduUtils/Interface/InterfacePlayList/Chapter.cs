@@ -10,10 +10,9 @@ namespace EduUtils.Interface.InterfacePlayList
     /// </summary>
     public class Chapter
     {
-        /// <summary>Scene loaded when the chapter has no action left to run.</summary>
-        public const string MenuScene = "Interface";
+        private const string MenuScene = "Interface";
 
-        public List<InterfaceAction> actions = new List<InterfaceAction>();
+        private readonly List<InterfaceAction> actions = new List<InterfaceAction>();
         public int currentIndex;
 
         public Chapter(params InterfaceAction[] actions)

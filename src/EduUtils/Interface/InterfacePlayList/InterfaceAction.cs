@@ -23,16 +23,10 @@ namespace EduUtils.Interface.InterfacePlayList
         /// </summary>
         public ElementMetadata parseName()
         {
-            if (string.IsNullOrEmpty(name))
-                return null;
-            int separator = name.LastIndexOf('_');
-            if (separator <= 0)
-                return null;
+            string[] parts = name.Split('_');
             CapElementType type;
             int id;
-            if (!Enum.TryParse<CapElementType>(name.Substring(0, separator), true, out type)
-                || !Enum.IsDefined(typeof(CapElementType), type)
-                || !int.TryParse(name.Substring(separator + 1), out id))
+            if (parts.Length != 2 || !Enum.TryParse(parts[0], out type) || !int.TryParse(parts[1], out id))
                 return null;
             return new ElementMetadata(type, id);
         }
