@@ -66,42 +66,37 @@ namespace DG.Tweening
             return !t.killed && targetOrId != null && (Equals(t.target, targetOrId) || Equals(t.id, targetOrId));
         }
 
-        /// <summary>Kills the tweens with this target or id; returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
+        /// <summary>Kills the tweens with this target or id.</summary>
+        public static void Kill(object targetOrId, bool complete = false)
         {
-            int n = 0;
             foreach (Tween t in tweens.ToArray())
             {
                 if (Matches(t, targetOrId))
                 {
                     t.Kill(complete);
-                    n++;
                 }
             }
-            return n;
         }
 
-        public static int KillAll(bool complete = false)
+        public static void KillAll(bool complete = false)
         {
-            Tween[] all = tweens.ToArray();
-            foreach (Tween t in all)
+            foreach (Tween t in tweens.ToArray())
             {
                 t.Kill(complete);
             }
-            return all.Length;
         }
 
         /// <summary>The live tweens with this id, in creation order; null when there is none.</summary>
-        public static List<Tween> TweensById(object id, bool playingOnly = false)
+        public static List<Tween> TweensById(object id)
         {
-            List<Tween> found = tweens.FindAll(t => !t.killed && id != null && Equals(t.id, id) && (!playingOnly || t.playing));
+            List<Tween> found = tweens.FindAll(t => !t.killed && id != null && Equals(t.id, id));
             return found.Count > 0 ? found : null;
         }
 
-        /// <summary>True while a live tween has this target or id (paused ones too, unless alsoCheckIfIsPlaying).</summary>
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
+        /// <summary>True while a live tween (paused ones too) has this target or id.</summary>
+        public static bool IsTweening(object targetOrId)
         {
-            return tweens.Exists(t => Matches(t, targetOrId) && (!alsoCheckIfIsPlaying || t.playing) && !t.TargetDestroyed);
+            return tweens.Exists(t => Matches(t, targetOrId) && !t.TargetDestroyed);
         }
     }
 

@@ -1,10 +1,10 @@
-// Replacement for DOTween (DG.Tweening): DOTweenAnimation, the component that builds a tween from its fields (Move, LocalMove, Rotate).
+// Replacement for DOTween (DG.Tweening): DOTweenAnimation, the component that builds a tween from its fields (Move, Rotate).
 using UnityEngine;
 using UnityEngine.Events;
 
 namespace DG.Tweening
 {
-    public enum DOTweenAnimationType { Move, LocalMove, Rotate }
+    public enum DOTweenAnimationType { Move, Rotate }
 
     /// <summary>
     /// Tweens its own transform as set in the scene. The tween is built in Start (so fields set right
@@ -16,8 +16,6 @@ namespace DG.Tweening
     {
         public DOTweenAnimationType animationType;
         public Vector3 endValueV3;
-        public bool isRelative;
-        public RotateMode optionalRotationMode = RotateMode.Fast;
         public float duration = 1f;
         public float delay;
         public Ease easeType = Ease.OutQuad;
@@ -25,54 +23,20 @@ namespace DG.Tweening
         public LoopType loopType = LoopType.Restart;
         public string id = "";
         public bool autoPlay = true;
-        public bool autoKill = true;
         public UnityEvent onComplete = new UnityEvent();
 
-        /// <summary>The built tween (null before Start).</summary>
-        public Tween tween { get; private set; }
-
+        Tween tween;
         bool? playRequested;
 
         void Start()
         {
-            Transform tr = transform;
-            Vector3 from = Vector3.zero, to = endValueV3;
-            Tweener t;
-            if (animationType == DOTweenAnimationType.Rotate)
-            {
-                t = ShortcutExtensions.Rotate(gameObject, tr, endValueV3, duration, optionalRotationMode, isRelative);
-            }
-            else
-            {
-                bool local = animationType == DOTweenAnimationType.LocalMove;
-                t = new Tweener(gameObject, duration, () =>
-                {
-                    from = local ? tr.localPosition : tr.position;
-                    to = isRelative ? from + endValueV3 : endValueV3;
-                }, k =>
-                {
-                    Vector3 p = new Vector3(from.x * (1f - k) + to.x * k, from.y * (1f - k) + to.y * k, from.z * (1f - k) + to.z * k);
-                    if (local)
-                    {
-                        tr.localPosition = p;
-                    }
-                    else
-                    {
-                        tr.position = p;
-                    }
-                });
-            }
-            t.SetEase(easeType).SetDelay(delay).SetLoops(loops, loopType).OnComplete(() =>
-            {
-                if (onComplete != null)
-                {
-                    onComplete.Invoke();
-                }
-            });
-            t.id = string.IsNullOrEmpty(id) ? null : id;
-            t.autoKill = autoKill;
-            t.playing = playRequested ?? autoPlay;
-            tween = t;
+            tween = animationType == DOTweenAnimationType.Rotate
+                ? transform.DORotate(endValueV3, duration, RotateMode.FastBeyond360)
+                : transform.DOMove(endValueV3, duration);
+            tween.SetEase(easeType).SetDelay(delay).SetLoops(loops, loopType).OnComplete(() => onComplete.Invoke());
+            tween.target = gameObject;
+            tween.id = string.IsNullOrEmpty(id) ? null : id;
+            tween.playing = playRequested ?? autoPlay;
         }
 
         public void DOPlay()
@@ -80,7 +44,7 @@ namespace DG.Tweening
             playRequested = true;
             if (tween != null)
             {
-                tween.Play();
+                tween.playing = true;
             }
         }
 
@@ -89,7 +53,7 @@ namespace DG.Tweening
             playRequested = false;
             if (tween != null)
             {
-                tween.Pause();
+                tween.playing = false;
             }
         }
     }

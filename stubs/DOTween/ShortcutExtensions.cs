@@ -98,20 +98,14 @@ namespace DG.Tweening
         /// <summary>World rotation to Euler angles: Fast turns each axis the short way, FastBeyond360 the literal way.</summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return Rotate(target, target, endValue, duration, mode, false);
-        }
-
-        internal static Tweener Rotate(object owner, Transform target, Vector3 endValue, float duration, RotateMode mode, bool relative)
-        {
             Vector3 from = Vector3.zero;
             Vector3 to = endValue;
-            return new Tweener(owner, duration, () =>
+            return new Tweener(target, duration, () =>
             {
                 from = target.eulerAngles;
-                to = relative ? from + endValue : endValue;
                 if (mode == RotateMode.Fast)
                 {
-                    to = new Vector3(from.x + Shortest(to.x - from.x), from.y + Shortest(to.y - from.y), from.z + Shortest(to.z - from.z));
+                    to = new Vector3(from.x + Shortest(endValue.x - from.x), from.y + Shortest(endValue.y - from.y), from.z + Shortest(endValue.z - from.z));
                 }
             }, t => target.eulerAngles = V(from, to, t));
         }
@@ -131,7 +125,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Swings the local rotation by punch, vibrato half-swings fading out; elasticity scales the back-swings.</summary>
-        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             return Wobble(target, duration, true, t =>
             {
@@ -141,23 +135,23 @@ namespace DG.Tweening
         }
 
         /// <summary>Shakes the local position (float strength: x and y, this being 2D); vibrato oscillations.</summary>
-        public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
+        public static Tweener DOShakePosition(this Transform target, float duration, float strength)
         {
-            return DOShakePosition(target, duration, new Vector3(strength, strength, 0f), vibrato, randomness, snapping, fadeOut);
+            return DOShakePosition(target, duration, new Vector3(strength, strength, 0f), 10, 90f, false, true);
         }
 
-        public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
+        public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato, float randomness, bool snapping, bool fadeOut)
         {
             return Wobble(target, duration, false, t => Shake(strength, vibrato, fadeOut, t));
         }
 
         /// <summary>Shakes the local rotation (float strength: around z, this being 2D).</summary>
-        public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        public static Tweener DOShakeRotation(this Transform target, float duration, float strength, int vibrato, float randomness, bool fadeOut)
         {
             return DOShakeRotation(target, duration, new Vector3(0f, 0f, strength), vibrato, randomness, fadeOut);
         }
 
-        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato, float randomness, bool fadeOut)
         {
             return Wobble(target, duration, true, t => Shake(strength, vibrato, fadeOut, t));
         }
@@ -200,8 +194,8 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>Moves from the current position through the waypoints at even speed (Catmull-Rom curves or straight lines).</summary>
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10)
+        /// <summary>Moves from the current position through the waypoints at even speed, on Catmull-Rom curves.</summary>
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution = 10)
         {
             List<Vector3> line = new List<Vector3>();
             List<float> lengths = new List<float>();
@@ -212,7 +206,7 @@ namespace DG.Tweening
                 p.AddRange(path);
                 line.Clear();
                 line.Add(p[0]);
-                int steps = pathType == PathType.CatmullRom ? Math.Max(1, resolution) : 1;
+                int steps = Math.Max(1, resolution);
                 for (int i = 0; i + 1 < p.Count; i++)
                 {
                     Vector3 a = p[Math.Max(0, i - 1)], b = p[i], c = p[i + 1], d = p[Math.Min(p.Count - 1, i + 2)];
@@ -272,13 +266,12 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills the tweens whose target is this component; complete = jump to the end and fire OnComplete.</summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target, bool complete = false)
         {
-            return DOTween.Kill(target, complete);
+            DOTween.Kill(target, complete);
         }
     }
 
-    /// <summary>Settings, chained on a new tween.</summary>
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween

@@ -11,8 +11,8 @@ namespace DG.Tweening
     public enum Ease { Linear, InQuad, OutQuad, InOutQuad, OutExpo, OutBounce }
     public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360 }
-    public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathType { CatmullRom }
+    public enum PathMode { Full3D, TopDown2D }
 
     /// <summary>
     /// A running animation. Time runs only while playing: first the delay, then duration x loops
@@ -28,21 +28,19 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool autoKill = true;
         internal TweenCallback onComplete;
         internal bool playing = true;
         internal bool killed;
         internal bool started;
-        internal bool completed;
         internal double delayElapsed;
         internal double elapsed;
         internal int createdFrame = Time.frameCount;
 
         /// <summary>Captures the start values (at the end of the delay).</summary>
-        internal abstract void Startup();
+        internal Action startup;
 
         /// <summary>Writes the value for an eased fraction (0 = start, 1 = end).</summary>
-        internal abstract void Apply(float t);
+        internal Action<float> apply;
 
         internal bool TargetDestroyed
         {
@@ -53,20 +51,13 @@ namespace DG.Tweening
             }
         }
 
-        public Tween Play()
+        public void Play()
         {
             playing = true;
-            return this;
-        }
-
-        public Tween Pause()
-        {
-            playing = false;
-            return this;
         }
 
         /// <summary>Kills the tween; with complete, a finite tween first jumps to its end and fires OnComplete.</summary>
-        public void Kill(bool complete = false)
+        public void Kill(bool complete)
         {
             if (killed)
             {
@@ -74,7 +65,7 @@ namespace DG.Tweening
             }
             killed = true;
             DOTween.Remove(this);
-            if (complete && loops >= 0 && !completed && !TargetDestroyed)
+            if (complete && loops >= 0 && !TargetDestroyed)
             {
                 EnsureStarted();
                 Finish();
@@ -82,7 +73,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Jumps to a time (seconds after the delay); plays on only when andPlay.</summary>
-        public void Goto(float to, bool andPlay = false)
+        public void Goto(float to, bool andPlay)
         {
             if (killed || TargetDestroyed)
             {
@@ -107,11 +98,10 @@ namespace DG.Tweening
             {
                 started = true;
                 delayElapsed = delay;
-                Run(Startup);
+                Run(startup);
             }
         }
 
-        /// <summary>One frame of dt seconds.</summary>
         internal void Advance(float dt)
         {
             if (killed || !playing || createdFrame == Time.frameCount)
@@ -150,25 +140,17 @@ namespace DG.Tweening
 
         void Complete()
         {
-            if (autoKill)
-            {
-                killed = true;
-                DOTween.Remove(this);
-            }
-            else
-            {
-                playing = false;
-            }
+            killed = true;
+            DOTween.Remove(this);
             Finish();
         }
 
         /// <summary>Writes the end values and fires OnComplete (once).</summary>
         void Finish()
         {
-            completed = true;
             elapsed = (double)duration * loops;
             bool backAtStart = loopType == LoopType.Yoyo && loops % 2 == 0;
-            Run(() => Apply(backAtStart ? 0f : 1f));
+            Run(() => apply(backAtStart ? 0f : 1f));
             if (onComplete != null)
             {
                 Run(() => onComplete());
@@ -188,7 +170,7 @@ namespace DG.Tweening
                 }
             }
             float eased = Evaluate(ease, t);
-            Run(() => Apply(eased));
+            Run(() => apply(eased));
         }
 
         /// <summary>Runs a callback; an exception is logged and the other tweens go on.</summary>
@@ -249,9 +231,6 @@ namespace DG.Tweening
     /// <summary>A tween of one value, built from a start capture and a writer.</summary>
     public class Tweener : Tween
     {
-        readonly Action startup;
-        readonly Action<float> apply;
-
         internal Tweener(object target, float duration, Action startup, Action<float> apply)
         {
             this.target = target;
@@ -259,16 +238,6 @@ namespace DG.Tweening
             this.startup = startup;
             this.apply = apply;
             DOTween.Add(this);
-        }
-
-        internal override void Startup()
-        {
-            startup();
-        }
-
-        internal override void Apply(float t)
-        {
-            apply(t);
         }
     }
 }

@@ -6,11 +6,6 @@ namespace UnityEngine
         /// <summary>The state named in the last Play call (null before any).</summary>
         public string lastPlayedState;
 
-        public void Play(string stateName)
-        {
-            lastPlayedState = stateName;
-        }
-
         public void Play(string stateName, int layer)
         {
             lastPlayedState = stateName;

@@ -4,24 +4,14 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
-        public bool mute;
 
         private bool started;
         private float startTime;
 
-        /// <summary>True from Play until the clip's length has passed (always while looping) or Stop.</summary>
+        /// <summary>True from Play until the clip's length has passed or Stop.</summary>
         public bool isPlaying
         {
-            get
-            {
-                if (!started || clip == null)
-                {
-                    return false;
-                }
-                return loop || Time.time < startTime + clip.length;
-            }
+            get { return started && clip != null && Time.time < startTime + clip.length; }
         }
 
         public void Play()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.BoxCollider2D): a rectangle of size around offset.
+// Stand-in for the Unity engine (UnityEngine.BoxCollider2D): a rectangle of size around its position.
 namespace UnityEngine
 {
     public class BoxCollider2D : Collider2D

@@ -3,8 +3,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
-        public float orthographicSize = 5f;
+        private const float Width = 1920f, Height = 1080f;
+
+        /// <summary>World units per screen pixel (orthographic size 5).</summary>
+        private const float UnitsPerPixel = 2f * 5f / Height;
 
         /// <summary>
         /// The first enabled Camera on an active object tagged "MainCamera"; when there is none, one
@@ -28,27 +30,19 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>World units per screen pixel.</summary>
-        private float UnitsPerPixel()
-        {
-            return 2f * orthographicSize / Screen.height;
-        }
-
         /// <summary>Screen pixels (origin bottom left) to world; z is the distance in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             Vector3 cam = transform.position;
-            float k = UnitsPerPixel();
-            return new Vector3(cam.x + (position.x - Screen.width * 0.5f) * k,
-                cam.y + (position.y - Screen.height * 0.5f) * k, cam.z + position.z);
+            return new Vector3(cam.x + (position.x - Width * 0.5f) * UnitsPerPixel,
+                cam.y + (position.y - Height * 0.5f) * UnitsPerPixel, cam.z + position.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 cam = transform.position;
-            float k = UnitsPerPixel();
-            return new Vector3((position.x - cam.x) / k + Screen.width * 0.5f,
-                (position.y - cam.y) / k + Screen.height * 0.5f, position.z - cam.z);
+            return new Vector3((position.x - cam.x) / UnitsPerPixel + Width * 0.5f,
+                (position.y - cam.y) / UnitsPerPixel + Height * 0.5f, position.z - cam.z);
         }
 
         /// <summary>A ray from the screen point on the camera's plane, straight into the scene (+z).</summary>

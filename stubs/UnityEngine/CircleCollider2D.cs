@@ -1,12 +1,10 @@
-// Stand-in for the Unity engine (UnityEngine.CircleCollider2D): a circle of radius around offset.
+// Stand-in for the Unity engine (UnityEngine.CircleCollider2D): a circle of radius 0.5 around its position.
 using System;
 
 namespace UnityEngine
 {
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
-
         internal override Vector2[] LocalPoints()
         {
             return new Vector2[] { Vector2.zero };
@@ -21,13 +19,13 @@ namespace UnityEngine
         private float WorldRadius()
         {
             Vector3 s = transform.lossyScale;
-            return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+            return 0.5f * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
         }
 
         public override bool OverlapPoint(Vector2 point)
         {
             float r = WorldRadius();
-            Vector2 c = transform.TransformPoint(offset);
+            Vector2 c = transform.position;
             return r > 0f && (point - c).sqrMagnitude <= r * r;
         }
     }

@@ -1,11 +1,11 @@
 // Stand-in for the Unity engine (UnityEngine.Collider2D): a 2D shape whose world bounds follow its transform.
+using System;
 
 namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public PhysicsMaterial2D sharedMaterial;
 
         /// <summary>World axis-aligned box of the shape (z: the transform's z, no depth).</summary>
@@ -13,24 +13,22 @@ namespace UnityEngine
         {
             get
             {
-                Vector2[] pts = LocalPoints();
-                Vector3 first = transform.TransformPoint(pts[0] + offset);
-                Bounds b = new Bounds(first, Vector3.zero);
-                for (int i = 1; i < pts.Length; i++)
-                {
-                    b.Encapsulate(transform.TransformPoint(pts[i] + offset));
-                }
                 Vector2 pad = Padding();
-                b.extents += new Vector3(pad.x, pad.y, 0f);
-                b.center = new Vector3(b.center.x, b.center.y, transform.position.z);
-                b.extents = new Vector3(b.extents.x, b.extents.y, 0f);
-                return b;
+                float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+                foreach (Vector2 local in LocalPoints())
+                {
+                    Vector3 p = transform.TransformPoint(local);
+                    x0 = Math.Min(x0, p.x - pad.x);
+                    y0 = Math.Min(y0, p.y - pad.y);
+                    x1 = Math.Max(x1, p.x + pad.x);
+                    y1 = Math.Max(y1, p.y + pad.y);
+                }
+                float z = transform.position.z;
+                return new Bounds(new Vector3(x0, y0, z), new Vector3(x1, y1, z));
             }
         }
 
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-
-        /// <summary>The shape's outline points in local space, before offset.</summary>
+        /// <summary>The shape's outline points in local space.</summary>
         internal virtual Vector2[] LocalPoints()
         {
             return new Vector2[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f) };

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Component): a part of a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -39,24 +37,14 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
+        public T GetComponentInChildren<T>()
         {
-            return owner.GetComponent(type);
+            return owner.GetComponentInChildren<T>();
         }
 
-        public T[] GetComponents<T>()
+        public T[] GetComponentsInChildren<T>()
         {
-            return owner.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return owner.GetComponentsInChildren<T>(includeInactive);
+            return owner.GetComponentsInChildren<T>();
         }
 
         public T GetComponentInParent<T>()

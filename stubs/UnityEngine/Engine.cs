@@ -25,10 +25,8 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
-        private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> messageCache =
-            new Dictionary<Type, Dictionary<string, MethodInfo>>();
-        private static long invokeSeq;
+        private static readonly List<Object> destroys = new List<Object>();
+        private static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Tolerance for time comparisons (frame times are float steps summed).</summary>
         private const double Eps = 1e-5;
@@ -40,19 +38,6 @@ namespace UnityEngine
             internal double due;
             internal float rate;
             internal int frame;
-            internal long seq;
-        }
-
-        /// <summary>All live (not destroyed) objects, in creation order.</summary>
-        internal static IEnumerable<GameObject> LiveObjects()
-        {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (!go.destroyed)
-                {
-                    yield return go;
-                }
-            }
         }
 
         /// <summary>All live components of type T (on active or inactive objects), in creation order.</summary>
@@ -68,29 +53,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void Register(GameObject go)
-        {
-            objects.Add(go);
-        }
-
-        internal static void RegisterComponent(Component c)
-        {
-            components.Add(c);
-        }
-
-        // ---- messages ----
-
         /// <summary>The named method declared by the runtime type or its nearest base (not the engine's), or null.</summary>
         internal static MethodInfo FindMessage(Type type, string name)
         {
-            Dictionary<string, MethodInfo> byName;
-            if (!messageCache.TryGetValue(type, out byName))
-            {
-                byName = new Dictionary<string, MethodInfo>();
-                messageCache[type] = byName;
-            }
             MethodInfo found;
-            if (byName.TryGetValue(name, out found))
+            if (messageCache.TryGetValue((type, name), out found))
             {
                 return found;
             }
@@ -106,7 +73,7 @@ namespace UnityEngine
                     }
                 }
             }
-            byName[name] = found;
+            messageCache[(type, name)] = found;
             return found;
         }
 
@@ -155,8 +122,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- lifecycle ----
-
         private static void Awaken(MonoBehaviour mb)
         {
             mb.awoken = true;
@@ -177,7 +142,7 @@ namespace UnityEngine
             }
             else if (c is ParticleSystem && c.gameObject.activeInHierarchy)
             {
-                ((ParticleSystem)c).OnBecameActive();
+                ((ParticleSystem)c).Play();
             }
         }
 
@@ -192,7 +157,7 @@ namespace UnityEngine
             {
                 if (c is ParticleSystem && !c.destroyed && go.activeInHierarchy)
                 {
-                    ((ParticleSystem)c).OnBecameActive();
+                    ((ParticleSystem)c).Play();
                 }
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.destroyed || !go.activeInHierarchy)
@@ -231,7 +196,7 @@ namespace UnityEngine
                 {
                     Send(mb, "OnDisable");
                 }
-                StopCoroutines(mb, null, null);
+                StopCoroutines(mb);
             }
             foreach (Transform child in go.transform.children.ToArray())
             {
@@ -264,15 +229,12 @@ namespace UnityEngine
             }
         }
 
-        // ---- destroy ----
-
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
-            if (obj == null)
+            if (obj != null)
             {
-                return;
+                destroys.Add(obj);
             }
-            destroys.Add(new KeyValuePair<Object, double>(obj, time + t));
         }
 
         internal static void DestroyNow(Object obj)
@@ -355,7 +317,7 @@ namespace UnityEngine
                     MonoBehaviour mb = c as MonoBehaviour;
                     if (mb != null)
                     {
-                        StopCoroutines(mb, null, null);
+                        StopCoroutines(mb);
                     }
                 }
             }
@@ -376,7 +338,7 @@ namespace UnityEngine
             c.destroyed = true;
             if (mb != null)
             {
-                StopCoroutines(mb, null, null);
+                StopCoroutines(mb);
             }
         }
 
@@ -407,8 +369,6 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        // ---- invokes ----
-
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate)
         {
             invokes.Add(new InvokeEntry
@@ -417,8 +377,7 @@ namespace UnityEngine
                 method = method,
                 due = time + delay,
                 rate = rate,
-                frame = frame,
-                seq = invokeSeq++
+                frame = frame
             });
         }
 
@@ -434,7 +393,7 @@ namespace UnityEngine
                 InvokeEntry next = null;
                 foreach (InvokeEntry e in invokes)
                 {
-                    if (e.frame < frame && e.due <= time + Eps && (next == null || e.due < next.due || (e.due == next.due && e.seq < next.seq)))
+                    if (e.frame < frame && e.due <= time + Eps && (next == null || e.due < next.due))
                     {
                         next = e;
                     }
@@ -471,8 +430,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- coroutines ----
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
@@ -485,18 +442,16 @@ namespace UnityEngine
                 return null;
             }
             Coroutine co = new Coroutine { owner = owner, routine = routine };
-            co.stack.Add(routine);
             coroutines.Add(co);
             Advance(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines)
             {
-                if (ReferenceEquals(co.owner, owner) && (routine == null || ReferenceEquals(co.routine, routine))
-                    && (which == null || ReferenceEquals(co, which)))
+                if (ReferenceEquals(co.owner, owner))
                 {
                     co.done = true;
                 }
@@ -506,83 +461,39 @@ namespace UnityEngine
         /// <summary>Runs the coroutine to its next yield and records what it waits for.</summary>
         private static void Advance(Coroutine co)
         {
-            while (!co.done)
+            try
             {
-                IEnumerator top = co.stack[co.stack.Count - 1];
-                bool moved;
-                try
+                if (!co.routine.MoveNext())
                 {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
                     co.done = true;
                     return;
                 }
-                if (co.done)
-                {
-                    return;
-                }
-                if (!moved)
-                {
-                    co.stack.RemoveAt(co.stack.Count - 1);
-                    if (co.stack.Count == 0)
-                    {
-                        co.done = true;
-                        return;
-                    }
-                    continue;
-                }
-                object y = top.Current;
-                IEnumerator nested = y as IEnumerator;
-                if (nested != null)
-                {
-                    co.stack.Add(nested);
-                    continue;
-                }
-                co.readyFrame = frame + 1;
-                co.readyTime = 0;
-                if (y is WaitForSeconds)
-                {
-                    co.readyTime = time + ((WaitForSeconds)y).seconds;
-                }
-                else if (y is WaitForEndOfFrame)
-                {
-                    co.atEndOfFrame = true;
-                    co.readyFrame = inStep && !inEndOfFrame ? frame : frame + 1;
-                }
-                else if (y is Coroutine)
-                {
-                    co.waitFor = (Coroutine)y;
-                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                co.done = true;
                 return;
             }
-        }
-
-        private static bool Ready(Coroutine co)
-        {
-            if (co.done || co.atEndOfFrame || co.owner.destroyed)
+            object y = co.routine.Current;
+            co.readyFrame = frame + 1;
+            co.readyTime = 0;
+            if (y is WaitForSeconds)
             {
-                return false;
+                co.readyTime = time + ((WaitForSeconds)y).seconds;
             }
-            if (co.waitFor != null)
+            else if (y is WaitForEndOfFrame)
             {
-                if (!co.waitFor.done)
-                {
-                    return false;
-                }
-                co.waitFor = null;
-                return true;
+                co.atEndOfFrame = true;
+                co.readyFrame = inStep && !inEndOfFrame ? frame : frame + 1;
             }
-            return frame >= co.readyFrame && time + Eps >= co.readyTime;
         }
 
         private static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (Ready(co))
+                if (!co.done && !co.atEndOfFrame && !co.owner.destroyed && frame >= co.readyFrame && time + Eps >= co.readyTime)
                 {
                     Advance(co);
                 }
@@ -600,8 +511,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        // ---- frame ----
 
         private static void RunStarts()
         {
@@ -637,15 +546,10 @@ namespace UnityEngine
 
         private static void RunDestroys()
         {
-            while (true)
+            while (destroys.Count > 0)
             {
-                int i = destroys.FindIndex(d => d.Value <= time + Eps);
-                if (i < 0)
-                {
-                    return;
-                }
-                Object obj = destroys[i].Key;
-                destroys.RemoveAt(i);
+                Object obj = destroys[0];
+                destroys.RemoveAt(0);
                 DestroyNow(obj);
             }
         }

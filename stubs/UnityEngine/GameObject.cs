@@ -18,7 +18,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            Engine.Register(this);
+            Engine.objects.Add(this);
             ownTransform = new Transform();
             Attach(ownTransform);
         }
@@ -58,22 +58,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Adds c without lifecycle calls (used by the constructor and Instantiate).</summary>
+        /// <summary>Adds c without lifecycle calls.</summary>
         internal void Attach(Component c)
         {
             c.owner = this;
             components.Add(c);
-            Engine.RegisterComponent(c);
+            Engine.components.Add(c);
         }
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            Component c = (Component)Activator.CreateInstance(type, true);
+            T c = (T)Activator.CreateInstance(typeof(T), true);
             Attach(c);
             Engine.OnAdded(c);
             return c;
@@ -81,24 +76,36 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return (T)(object)GetComponent(typeof(T));
-        }
-
-        public Component GetComponent(Type type)
-        {
             foreach (Component c in components)
             {
-                if (!c.destroyed && type.IsInstanceOfType(c))
+                if (!c.destroyed && c is T)
                 {
-                    return c;
+                    return (T)(object)c;
                 }
             }
-            return null;
+            return default(T);
         }
 
-        public T[] GetComponents<T>()
+        public T GetComponentInChildren<T>()
+        {
+            T[] found = GetComponentsInChildren<T>();
+            return found.Length > 0 ? found[0] : default(T);
+        }
+
+        /// <summary>This object's and its descendants' components, depth first, active objects only.</summary>
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>();
+            CollectInChildren(found);
+            return found.ToArray();
+        }
+
+        private void CollectInChildren<T>(List<T> found)
+        {
+            if (!activeInHierarchy)
+            {
+                return;
+            }
             foreach (Component c in components)
             {
                 if (!c.destroyed && c is T)
@@ -106,72 +113,23 @@ namespace UnityEngine
                     found.Add((T)(object)c);
                 }
             }
-            return found.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return null;
-            }
-            Component c = GetComponent(type);
-            if (c != null)
-            {
-                return c;
-            }
             foreach (Transform child in ownTransform.children)
             {
-                c = child.gameObject.GetComponentInChildren(type, includeInactive);
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            CollectInChildren(found, includeInactive);
-            return found.ToArray();
-        }
-
-        private void CollectInChildren<T>(List<T> found, bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return;
-            }
-            found.AddRange(GetComponents<T>());
-            foreach (Transform child in ownTransform.children)
-            {
-                child.gameObject.CollectInChildren(found, includeInactive);
+                child.gameObject.CollectInChildren(found);
             }
         }
 
         public T GetComponentInParent<T>()
         {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
             for (Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parent)
             {
-                Component c = t.gameObject.GetComponent(type);
+                T c = t.gameObject.GetComponent<T>();
                 if (c != null)
                 {
                     return c;
                 }
             }
-            return null;
+            return default(T);
         }
 
         /// <summary>The first live, active object with exactly this name.</summary>

@@ -5,29 +5,27 @@ namespace UnityEngine
 {
     public static class Input
     {
-        internal static readonly bool[] held = new bool[3];
-        internal static readonly bool[] down = new bool[3];
-        internal static readonly bool[] up = new bool[3];
+        /// <summary>The left button (0), the only one the host presses.</summary>
+        internal static bool held, down, up;
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         /// <summary>Screen coordinates (pixels) of the pointer.</summary>
         public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetMouseButton(int button)
         {
-            return button >= 0 && button < 3 && held[button];
+            return button == 0 && held;
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return button >= 0 && button < 3 && down[button];
+            return button == 0 && down;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return button >= 0 && button < 3 && up[button];
+            return button == 0 && up;
         }
 
         public static bool GetKey(KeyCode key)
@@ -40,30 +38,18 @@ namespace UnityEngine
             return keysDown.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return keysUp.Contains(key);
-        }
-
         /// <summary>Ends the frame: Down and Up flags last one frame.</summary>
         internal static void ClearFrame()
         {
-            for (int i = 0; i < 3; i++)
-            {
-                down[i] = false;
-                up[i] = false;
-            }
+            down = false;
+            up = false;
             keysDown.Clear();
-            keysUp.Clear();
         }
 
         internal static void Reset()
         {
             ClearFrame();
-            for (int i = 0; i < 3; i++)
-            {
-                held[i] = false;
-            }
+            held = false;
             keys.Clear();
             mousePosition = Vector3.zero;
         }

@@ -16,17 +16,12 @@ namespace UnityEngine
         public int positionCount
         {
             get { return positions.Length; }
-            set { Array.Resize(ref positions, Math.Max(0, value)); }
+            set { Array.Resize(ref positions, value); }
         }
 
         public void SetPosition(int index, Vector3 position)
         {
             positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
         }
     }
 }

@@ -1,17 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine.Material): a shader reference.
+// Stand-in for the Unity engine (UnityEngine.Material): named after its shader.
 namespace UnityEngine
 {
     public class Material : Object
     {
-        public Shader shader;
-
         public Material(Shader shader)
         {
-            this.shader = shader;
-            if (shader != null)
-            {
-                name = shader.name;
-            }
+            name = shader.name;
         }
     }
 }

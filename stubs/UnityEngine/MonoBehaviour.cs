@@ -35,24 +35,9 @@ namespace UnityEngine
         {
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutines(this, routine, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, null, routine);
-        }
-
         public void StopAllCoroutines()
         {
-            Engine.StopCoroutines(this, null, null);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
+            Engine.StopCoroutines(this);
         }
     }
 }

@@ -31,11 +31,6 @@ namespace UnityEngine
             return Cloner.Clone(original, null, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Cloner.Clone(original, null, null, parent);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Cloner.Clone(original, position, rotation, null);
@@ -49,35 +44,17 @@ namespace UnityEngine
         /// <summary>Destroys at the end of the current frame (of the next Player.Step when called between steps).</summary>
         public static void Destroy(Object obj)
         {
-            Engine.ScheduleDestroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.ScheduleDestroy(obj, t);
+            Engine.ScheduleDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component)
-            {
-                go = ((Component)target).gameObject;
-            }
-            if (go != null)
-            {
-                go.transform.root.gameObject.dontDestroyOnLoad = true;
-            }
+            ((GameObject)target).dontDestroyOnLoad = true;
         }
 
         private static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.destroyed;
-        }
-
-        internal Object ShallowCopy()
-        {
-            return (Object)MemberwiseClone();
         }
 
         public static bool operator ==(Object a, Object b)

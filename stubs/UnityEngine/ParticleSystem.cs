@@ -4,8 +4,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         private float m_Duration = 1f;
-        private bool m_Loop;
-        private bool m_PlayOnAwake = true;
         private float m_RateOverTime = 10f;
 
         private bool playing;
@@ -14,25 +12,17 @@ namespace UnityEngine
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
-        /// <summary>True from Play until duration has passed (always while looping) or Stop.</summary>
+        /// <summary>True from Play until duration has passed or Stop.</summary>
         public bool isPlaying
         {
-            get { return playing && (m_Loop || Time.time < startTime + m_Duration); }
+            get { return playing && Time.time < startTime + m_Duration; }
         }
 
+        /// <summary>Also called by the engine when the system's object becomes active (play on awake).</summary>
         public void Play()
         {
             playing = true;
             startTime = Time.time;
-        }
-
-        /// <summary>Called by the engine when the system's object becomes active (or it is added to an active one).</summary>
-        internal void OnBecameActive()
-        {
-            if (m_PlayOnAwake)
-            {
-                Play();
-            }
         }
 
         public void Stop()
@@ -44,21 +34,18 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>Playing, or (withChildren) a child system is.</summary>
-        public bool IsAlive(bool withChildren = true)
+        /// <summary>Playing, or a child system is.</summary>
+        public bool IsAlive()
         {
             if (isPlaying)
             {
                 return true;
             }
-            if (withChildren)
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
             {
-                foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
+                if (ps.isPlaying)
                 {
-                    if (!ReferenceEquals(child, this) && child.isPlaying)
-                    {
-                        return true;
-                    }
+                    return true;
                 }
             }
             return false;
@@ -79,18 +66,6 @@ namespace UnityEngine
                 get { return system.m_Duration; }
                 set { system.m_Duration = value; }
             }
-
-            public bool loop
-            {
-                get { return system.m_Loop; }
-                set { system.m_Loop = value; }
-            }
-
-            public bool playOnAwake
-            {
-                get { return system.m_PlayOnAwake; }
-                set { system.m_PlayOnAwake = value; }
-            }
         }
 
         /// <summary>A view of the system's emission settings (a copy still writes to the system).</summary>
@@ -105,7 +80,7 @@ namespace UnityEngine
 
             public MinMaxCurve rateOverTime
             {
-                get { return new MinMaxCurve(system.m_RateOverTime); }
+                get { return system.m_RateOverTime; }
                 set { system.m_RateOverTime = value.constant; }
             }
         }
@@ -114,14 +89,9 @@ namespace UnityEngine
         {
             public float constant;
 
-            public MinMaxCurve(float constant)
-            {
-                this.constant = constant;
-            }
-
             public static implicit operator MinMaxCurve(float constant)
             {
-                return new MinMaxCurve(constant);
+                return new MinMaxCurve { constant = constant };
             }
         }
     }

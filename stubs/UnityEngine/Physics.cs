@@ -3,6 +3,6 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        public static Vector3 gravity { get { return new Vector3(0f, -9.81f, 0f); } }
     }
 }

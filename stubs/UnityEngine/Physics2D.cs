@@ -7,57 +7,33 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        public static Vector2 gravity { get { return new Vector2(0f, -9.81f); } }
 
         private static readonly List<KeyValuePair<Collider2D, Collider2D>> ignored =
             new List<KeyValuePair<Collider2D, Collider2D>>();
 
-        /// <summary>Back to a fresh world: default gravity (2D and 3D), no ignored pairs. Called by Player.Reset.</summary>
         internal static void ResetState()
         {
-            gravity = new Vector2(0f, -9.81f);
-            Physics.gravity = new Vector3(0f, -9.81f, 0f);
             ignored.Clear();
         }
 
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true)
+        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
         {
-            int i = IndexOfPair(collider1, collider2);
-            if (ignore && i < 0)
-            {
-                ignored.Add(new KeyValuePair<Collider2D, Collider2D>(collider1, collider2));
-            }
-            else if (!ignore && i >= 0)
-            {
-                ignored.RemoveAt(i);
-            }
+            ignored.Add(new KeyValuePair<Collider2D, Collider2D>(collider1, collider2));
         }
 
         /// <summary>True after IgnoreCollision(a, b) (either order); the host skips contacts of such pairs.</summary>
-        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2)
+        public static bool GetIgnoreCollision(Collider2D a, Collider2D b)
         {
-            return IndexOfPair(collider1, collider2) >= 0;
-        }
-
-        private static int IndexOfPair(Collider2D a, Collider2D b)
-        {
-            for (int i = 0; i < ignored.Count; i++)
-            {
-                KeyValuePair<Collider2D, Collider2D> p = ignored[i];
-                if ((ReferenceEquals(p.Key, a) && ReferenceEquals(p.Value, b))
-                    || (ReferenceEquals(p.Key, b) && ReferenceEquals(p.Value, a)))
-                {
-                    return i;
-                }
-            }
-            return -1;
+            return ignored.Exists(p => (ReferenceEquals(p.Key, a) && ReferenceEquals(p.Value, b))
+                || (ReferenceEquals(p.Key, b) && ReferenceEquals(p.Value, a)));
         }
 
         /// <summary>
         /// The live colliders (enabled, on active objects), nearest the camera first: smaller z first,
         /// then the later created first (what is added last lies on top).
         /// </summary>
-        internal static List<Collider2D> LiveColliders()
+        private static List<Collider2D> LiveColliders()
         {
             List<Collider2D> found = new List<Collider2D>();
             foreach (Collider2D c in Engine.LiveComponents<Collider2D>())
@@ -84,22 +60,16 @@ namespace UnityEngine
             return null;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            return Raycast(origin, direction, Mathf.Infinity);
-        }
-
         /// <summary>
         /// The first collider box the 2D ray meets (one holding the origin at distance 0). A zero 2D
         /// direction (e.g. a camera ray along z) is a point query at the origin.
         /// </summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
             RaycastHit2D hit = new RaycastHit2D();
             if (direction.sqrMagnitude < 1e-12f)
             {
                 hit.collider = OverlapPoint(origin);
-                hit.point = origin;
                 return hit;
             }
             Vector2 d = direction.normalized;
@@ -107,16 +77,11 @@ namespace UnityEngine
             foreach (Collider2D c in LiveColliders())
             {
                 float t = c.OverlapPoint(origin) ? 0f : Enter(c.bounds, origin, d);
-                if (t <= distance && t < best)
+                if (t < best)
                 {
                     best = t;
                     hit.collider = c;
                 }
-            }
-            if (hit.collider != null)
-            {
-                hit.point = origin + d * best;
-                hit.distance = best;
             }
             return hit;
         }

@@ -32,13 +32,11 @@ namespace UnityEngine
             hover = null;
             pressed = null;
             Cursor.visible = true;
-            Time.fixedDeltaTime = 0.02f;
             Random.InitState(Random.DefaultSeed);
             Played.Clear();
             Errors.Clear();
         }
 
-        /// <summary>One frame of dt seconds.</summary>
         public static void Step(float dt = 1f / 60f)
         {
             Engine.Step(dt, ProcessInput);
@@ -69,8 +67,8 @@ namespace UnityEngine
             pendingInput.Add(() =>
             {
                 MovePointer(world);
-                Input.down[0] = true;
-                Input.held[0] = true;
+                Input.down = true;
+                Input.held = true;
                 pressed = hover;
                 Engine.SendToObject(pressed, "OnMouseDown");
             });
@@ -85,8 +83,8 @@ namespace UnityEngine
         {
             pendingInput.Add(() =>
             {
-                Input.up[0] = true;
-                Input.held[0] = false;
+                Input.up = true;
+                Input.held = false;
                 GameObject was = pressed;
                 pressed = null;
                 if (was == null)
@@ -111,18 +109,14 @@ namespace UnityEngine
             Step();
         }
 
-        /// <summary>The key is down (GetKeyDown and GetKey) during the next Step, released (GetKeyUp) in the one after.</summary>
+        /// <summary>The key is down (GetKeyDown and GetKey) during the next Step, released in the one after.</summary>
         public static void Key(KeyCode key)
         {
             pendingInput.Add(() =>
             {
                 Input.keys.Add(key);
                 Input.keysDown.Add(key);
-                pendingInput.Add(() =>
-                {
-                    Input.keys.Remove(key);
-                    Input.keysUp.Add(key);
-                });
+                pendingInput.Add(() => Input.keys.Remove(key));
             });
         }
 
@@ -158,8 +152,8 @@ namespace UnityEngine
             }
             else
             {
-                Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D(b, a));
-                Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D(a, b));
+                Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D(b));
+                Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D(a));
             }
         }
 

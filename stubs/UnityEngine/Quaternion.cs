@@ -63,10 +63,6 @@ namespace UnityEngine
                 }
                 return new Vector3(To360(ax), To360(ay), To360(az));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float To360(double radians)
@@ -139,16 +135,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
-        }
-
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return Dot(a, b) > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b)
-        {
-            return !(a == b);
         }
 
         public bool Equals(Quaternion other)

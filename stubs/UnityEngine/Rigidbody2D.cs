@@ -6,7 +6,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float mass = 1f;
-        public float gravityScale = 1f;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 
         public bool isKinematic

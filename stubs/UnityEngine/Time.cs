@@ -7,7 +7,7 @@ namespace UnityEngine
 
         public static float time { get { return (float)Engine.time; } }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get { return 0.02f; } }
 
         public static int frameCount { get { return Engine.frame; } }
     }

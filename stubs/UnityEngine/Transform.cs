@@ -7,9 +7,6 @@ namespace UnityEngine
 {
     public class Transform : Component, IEnumerable
     {
-        internal Vector3 localPos = Vector3.zero;
-        internal Quaternion localRot = Quaternion.identity;
-        internal Vector3 localScl = Vector3.one;
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
@@ -17,34 +14,20 @@ namespace UnityEngine
         {
         }
 
-        public Vector3 localPosition
-        {
-            get { return localPos; }
-            set { localPos = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return localRot; }
-            set { localRot = value; }
-        }
-
-        public Vector3 localScale
-        {
-            get { return localScl; }
-            set { localScl = value; }
-        }
+        public Vector3 localPosition { get; set; } = Vector3.zero;
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
-            set { localPos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
+            set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
-            set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
         /// <summary>Read back in [0, 360).</summary>
@@ -56,38 +39,27 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); }
+            get { return localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
         }
 
         /// <summary>World scale as the product of the local scales up the chain (rotation ignored).</summary>
         public Vector3 lossyScale
         {
-            get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
+            get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         /// <summary>Setting keeps the world position, rotation and (approximately) scale; the child goes last.</summary>
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
-        public Transform root
-        {
-            get { return parentTransform == null ? this : parentTransform.root; }
-        }
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        private void SetParent(Transform newParent)
         {
             if (ReferenceEquals(newParent, parentTransform))
             {
@@ -108,18 +80,15 @@ namespace UnityEngine
             {
                 parentTransform.children.Remove(this);
             }
-            parentTransform = ReferenceEquals(newParent, null) ? null : newParent;
+            parentTransform = newParent;
             if (parentTransform != null)
             {
                 parentTransform.children.Add(this);
             }
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = parentTransform == null ? Vector3.one : parentTransform.lossyScale;
-                localScl = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = parentTransform == null ? Vector3.one : parentTransform.lossyScale;
+            localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             Engine.OnReparented(gameObject, wasActive);
         }
 
@@ -175,20 +144,20 @@ namespace UnityEngine
         /// <summary>Rotates in self space by Euler angles.</summary>
         public void Rotate(Vector3 eulers)
         {
-            localRot = localRot * Quaternion.Euler(eulers);
+            localRotation *= Quaternion.Euler(eulers);
         }
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 v = localRot * Vector3.Scale(localScl, p) + localPos;
+            Vector3 v = localRotation * Vector3.Scale(localScale, p) + localPosition;
             return parentTransform == null ? v : parentTransform.TransformPoint(v);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
-            v = Quaternion.Inverse(localRot) * (v - localPos);
-            return new Vector3(Div0(v.x, localScl.x), Div0(v.y, localScl.y), Div0(v.z, localScl.z));
+            v = Quaternion.Inverse(localRotation) * (v - localPosition);
+            return new Vector3(Div0(v.x, localScale.x), Div0(v.y, localScale.y), Div0(v.z, localScale.z));
         }
 
         private static float Div0(float a, float b)

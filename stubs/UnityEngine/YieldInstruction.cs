@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.YieldInstruction and its kinds, Coroutine): what a coroutine waits on.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -28,15 +27,13 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A running coroutine: a stack of enumerators (nested IEnumerator yields run inside it).</summary>
+    /// <summary>A running coroutine and what it waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal readonly List<IEnumerator> stack = new List<IEnumerator>();
         internal bool done;
         internal bool atEndOfFrame;
-        internal Coroutine waitFor;
         internal int readyFrame;
         internal double readyTime;
     }

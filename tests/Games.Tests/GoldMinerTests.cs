@@ -49,6 +49,9 @@ public class GoldMinerTests
         m.hookUpFX = Build.Clip("up");
         m.badFX = Build.Clip("bad");
         m.circleRotateAnimation = Build.Add<DOTweenAnimation>("circle");
+        m.circleRotateAnimation.animationType = DOTweenAnimationType.Rotate;
+        m.circleRotateAnimation.endValueV3 = new Vector3(0, 0, -360);
+        m.circleRotateAnimation.loops = -1;
         m.bursuc = Build.Box("bursuc", -8, -3);
         m.bursuc.GetComponent<Collider2D>().isTrigger = true;
         m.bursuc.AddComponent<Rigidbody2D>().isKinematic = true;
