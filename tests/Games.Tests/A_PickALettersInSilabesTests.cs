@@ -66,7 +66,9 @@ public class A_PickALettersInSilabesTests
         Assert.Null(casa[2].GetComponent<SpriteRenderer>().sprite);
 
         // The last good circle's effect ends: the second word comes and is spoken.
-        Player.Run(1f);
+        Player.Run(0.4f);
+        Assert.Equal("CASA", word.CurrentChild.name);
+        Player.Run(0.6f);
         Assert.Equal("MAR", word.CurrentChild.name);
         Assert.False(casa[0].activeInHierarchy);
         Assert.Equal("say MAR", Player.Played[Player.Played.Count - 1]);

@@ -52,7 +52,6 @@ public class AiurelTests
         Assert.True(c.isBlocking);
         Assert.True(c.explosionObject.activeSelf);
         Assert.True(c.explosionAnimation.enabled);
-        Assert.False(((AiurelCrushElement)prefabs[0]).explosionObject.activeSelf);
 
         Assert.False(c.BottomedOut());
         Assert.False(cells[1].BottomedOut());

@@ -86,14 +86,6 @@ public class AntGettingFoodTests
         Collider2D hole = g.groundHole.GetComponent<Collider2D>();
         Collider2D ant = g.antController.GetComponent<Collider2D>();
 
-        // Harmless: pressing a wrong letter and releasing off it is no click.
-        Player.MouseDown(Shown(g, false).transform.position);
-        Player.Step();
-        Player.MouseMove(new Vector3(9, 9, 0));
-        Player.MouseUp();
-        Player.Step();
-        Assert.Empty(Player.Played);
-
         Player.Click(Shown(g, true).gameObject);
         Rigidbody2D crumb = g.breadCrumbs.Single();
         Assert.Equal(5, crumb.mass);
@@ -115,12 +107,18 @@ public class AntGettingFoodTests
         Player.Step();
         Assert.Null(GameObject.Find("roller_skates(Clone)"));
         Assert.Equal(10, g.antController.platformCharacter2D.m_MaxSpeed);
-        for (int i = 0; i < 2; i++)
-        {
-            Player.Click(Shown(g, true).gameObject);
-            Player.Touch(hole, g.breadCrumbs[0].GetComponent<Collider2D>());
-            Player.Run(1);
-        }
+        Player.Click(Shown(g, true).gameObject);
+        Player.Touch(hole, g.breadCrumbs[0].GetComponent<Collider2D>());
+        Player.Run(1);
+
+        // Harmless: a potion falling into the hole goes, but is not counted as the third crumb.
+        Player.Click(Shown(g, true).gameObject);
+        Player.Click(g.potions.Single(p => p.activeInHierarchy));
+        Player.Touch(hole, Col("potion(Clone)"));
+        Player.Step();
+        Assert.Null(GameObject.Find("potion(Clone)"));
+        Assert.Null(g.Result);
+        Player.Touch(hole, g.breadCrumbs[0].GetComponent<Collider2D>());
         Assert.Equal(1, g.Result);
         Assert.Equal(6, Player.Played.Count(c => c == "good"));
         Assert.Equal(3, g.lifeHUD._currentLifes);

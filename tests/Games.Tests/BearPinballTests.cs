@@ -59,7 +59,7 @@ public class BearPinballTests
         Player.MouseUp();
         Player.Key(KeyCode.LeftArrow);
         Player.Step();
-        Player.Key(KeyCode.D);
+        Player.Key(KeyCode.RightArrow);
         Player.Run(1f);
         Assert.Equal(new[] { "click", "click" }, Player.Played);
         Assert.Equal(45f, game.pads[0].eulerAngles.z, 2f);

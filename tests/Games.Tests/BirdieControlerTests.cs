@@ -71,29 +71,31 @@ public class BirdieControlerTests
     }
 
     [Fact]
-    public void ObstacleCostsALifeAndTheStorkEatsTheLast()
+    public void StorkEatsTheInsectThenAnObstacleTakesTheLastLife()
     {
         Player.Reset();
         Random.InitState(1);
         BirdieControler game = Scene(2);
         Collider2D insect = game.GetComponent<Collider2D>();
-        GameObject obstacle = Build.Box("obstacle", 1, 0);
-        obstacle.GetComponent<Collider2D>().isTrigger = true;
-        Player.Touch(insect, obstacle.GetComponent<Collider2D>());
-        Player.Step();
-        Assert.True(obstacle == null);
-        Assert.Equal(1, game.lifeHUD._currentLifes);
-
         Transform bg = game.bgMoveAnimation.transform;
         float bgX = bg.position.x;
         Player.Touch(insect, game.lines[0].GetComponent<Collider2D>());
         Player.Run(1f);
         Assert.Equal(bgX, bg.position.x);
         Assert.Equal(3, game.storkTransform.position.y, 3);
-        Assert.Null(game.Result);
         Player.Run(0.2f);
         Assert.False(game.gameObject.activeSelf);
-        Assert.Equal(new[] { "bad", "eaten" }, Player.Played);
+        Assert.Equal(1, game.lifeHUD._currentLifes);
+        Player.Run(1f);
+        Assert.True(game.gameObject.activeSelf);
+        Assert.Null(game.Result);
+
+        GameObject obstacle = Build.Box("obstacle", 1, 0);
+        obstacle.GetComponent<Collider2D>().isTrigger = true;
+        Player.Touch(insect, obstacle.GetComponent<Collider2D>());
+        Player.Step();
+        Assert.True(obstacle == null);
+        Assert.Equal(new[] { "eaten", "bad" }, Player.Played);
         Assert.Equal(0, game.Result);
         Assert.Equal("Interface", SceneManager.GetActiveScene().name);
         Assert.Empty(Player.Errors);

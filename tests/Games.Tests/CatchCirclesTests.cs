@@ -48,20 +48,23 @@ public class CatchCirclesTests
         Transform letter = game.letter.transform;
         while (game.Result == null)
         {
+            // Each loop is bounded (n), so a circle that never comes, lines up or falls fails the test.
+            int n = 0;
             GameObject circle;
-            while ((circle = GameObject.Find("animale(Clone)")) == null)
+            while ((circle = GameObject.Find("animale(Clone)")) == null && n++ < 600)
             {
                 Player.Step();
             }
-            while (letter.position.x != circle.transform.position.x)
+            while (letter.position.x != circle.transform.position.x && n++ < 600)
             {
                 Player.Key(letter.position.x < circle.transform.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow);
                 Player.Run(0.55f);
             }
-            while (circle.transform.position.y > -3.5f)
+            while (circle.transform.position.y > -3.5f && n++ < 600)
             {
                 Player.Step();
             }
+            Assert.True(n <= 600 && goods.Count < 9);
             bool good = circle.GetComponent<ObjectSequence>().CurrentChild.name.Contains("good");
             goods.Add(good);
             Player.Touch(game.letter.GetComponent<Collider2D>(), circle.GetComponent<Collider2D>());
@@ -78,9 +81,13 @@ public class CatchCirclesTests
         Player.Reset();
         Random.InitState(1);
         CatchCircles game = Scene(3);
+        Player.Step();
+        // Harmless: a leaf (not named "animale") touching the letter is ignored.
+        Player.Touch(game.letter.GetComponent<Collider2D>(), Build.Box("leaf", 3, -4).GetComponent<Collider2D>());
+        Assert.Equal(0u, game.letterMouth.CurrentChildIndex);
         List<bool> goods = CatchEach(game);
         Assert.Equal(1, game.Result);
-        // Harmless mistake: a bad circle caught costs a life but still counts.
+        // A bad circle caught costs a life but still counts.
         Assert.Equal(new[] { true, false, true }, goods);
         Assert.Equal(new[] { "good", "bad", "good" }, Player.Played);
         Assert.Equal(2, game.lifeHUD._currentLifes);

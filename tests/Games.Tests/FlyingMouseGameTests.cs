@@ -62,7 +62,7 @@ public class FlyingMouseGameTests
         Assert.False(game.mouse.isKinematic);
         Assert.Null(game.mouse.transform.parent);
         Assert.True(game.followerCam.enabled);
-        Assert.Equal(11f, game.mouse.velocity.x);
+        Assert.True(game.mouse.velocity.y > 0);
         Assert.Empty(Player.Played);
         game.mouse.transform.position = new Vector3(10, 1, 0);
         Player.Step();

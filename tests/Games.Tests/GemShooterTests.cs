@@ -1,3 +1,4 @@
+using System.Linq;
 using EduUtils.GameUtil;
 using EduUtils.Visual;
 using UnityEngine;
@@ -8,7 +9,7 @@ public class GemShooterTests
 {
     private static readonly Vector3 Barrel = new Vector3(1, -8, 0);
 
-    /// <summary>A 3x3 board (row 0 at the top, y = -row), gems of one colour, the first fullRows rows filled.</summary>
+    /// <summary>A 3x3 board (row 0 at the top, y = -row), gems of two colours, the first fullRows rows filled.</summary>
     private static GemShooter Scene(int fullRows)
     {
         GemShooter game = Build.Add<GemShooter>("game");
@@ -23,9 +24,9 @@ public class GemShooterTests
             }
         }
         game.grid = grid;
-        game.gemPrefab = Build.Seq("gem", 50, 50, "red");
+        game.gemPrefab = Build.Seq("gem", 50, 50, "red", "blue");
         game.gemPrefab.gameObject.AddComponent<BoxCollider2D>();
-        game.effects = new[] { Build.Effect() };
+        game.effects = new[] { Build.Effect(), Build.Effect() };
         game.gemSpawnGridPoint = Build.Obj("spawn", Barrel.x, Barrel.y).transform;
         game.shotTarget = Build.Obj("target", 1, 5).transform;
         game.progressBar = Build.Obj("bar").transform;
@@ -57,7 +58,7 @@ public class GemShooterTests
     public void MissReloadsThenThreeOfOneColourPopAndWin()
     {
         Player.Reset();
-        Random.InitState(1);
+        Random.InitState(2);
         GemShooter game = Scene(1);
         // Harmless mistake: a shot that touches nothing is destroyed at the target and the barrel reloads.
         GameObject missed = BarrelGem();
@@ -68,14 +69,15 @@ public class GemShooterTests
         Assert.True(BarrelGem() != null);
 
         GameObject shot = ShootAt(game, 0);
+        // It snaps into the nearest free cell, below the gem it touched.
+        Assert.Same(game.grid[1][1].transform, shot.transform.parent);
         Player.Run(0.1f);
         Assert.Equal(new[] { "click", "click", "pop" }, Player.Played);
         Assert.True(shot == null);
-        for (int col = 0; col < 3; col++)
-        {
-            Assert.Equal(0, game.grid[0][col].transform.childCount);
-        }
-        Assert.Equal(4, game.collected);
+        // The shot and the two reds pop; the blue gem stays.
+        Assert.Equal(new[] { 1, 0, 0 }, Enumerable.Range(0, 3).Select(col => game.grid[0][col].transform.childCount));
+        Assert.Equal("blue", game.grid[0][0].GetComponentInChildren<ObjectSequence>().CurrentChild.name);
+        Assert.Equal(3, game.collected);
         Assert.Null(game.Result);
         Player.Run(1f);
         Assert.Equal(1, game.Result);

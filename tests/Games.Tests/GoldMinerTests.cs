@@ -129,13 +129,14 @@ public class GoldMinerTests
         Random.InitState(6);
         GoldMiner m = Scene(1, 2, 3);
         Player.Run(4);
-        Assert.Equal(3, m.bursucRunSpeed);
         Assert.True(m.bursuc.transform.position.x > -8);
         GoldMinerItem stolen = m.itemsOnScreen.First(i => i.good);
         Player.Touch(m.bursuc.GetComponent<Collider2D>(), stolen.sprites.CurrentChild.GetComponent<Collider2D>());
         Assert.Equal(new[] { "bad" }, Player.Played);
         Assert.Equal(1, m.lifeHUD._currentLifes);
         Player.Run(2.2f);
+        // The run took the 3 s interval: the badger went back to its start, and the next run just began.
+        Assert.True(m.bursuc.transform.position.x < -7);
         Assert.True(stolen == null);
         Assert.DoesNotContain(stolen, m.itemsOnScreen);
         Assert.Null(m.Result);

@@ -5,7 +5,7 @@ using Xunit;
 
 public class HangmanFishVersionTests
 {
-    private static readonly string[] Words = { "MA", "TA" };
+    private static readonly string[] Words = { "MA", "ANA" };
 
     private static HangmanFishVersion Scene()
     {
@@ -21,13 +21,13 @@ public class HangmanFishVersionTests
         assets.SetActive(false);
         game.dartPrefab = Build.Box("dart", 0, 0, assets.transform);
         game.dartPrefab.GetComponent<Collider2D>().isTrigger = true;
-        game.letters = new[] { "M", "A", "T", "X" }.Select((l, i) => Build.Seq("button" + l, i * 2, -6, l).gameObject).ToArray();
+        game.letters = new[] { "M", "A", "N", "X" }.Select((l, i) => Build.Seq("button" + l, i * 2, -6, l).gameObject).ToArray();
         foreach (GameObject button in game.letters)
         {
             button.AddComponent<BoxCollider2D>();
         }
         game.silabe = Build.Seq("silabe", 0, 6, Words);
-        game.silabeImage = Build.Seq("silabeImage", -6, 6, "ma", "ta");
+        game.silabeImage = Build.Seq("silabeImage", -6, 6, "ma", "ana");
         game.fishTransform = Build.Obj("fish", 6, -3).transform;
         game.fishTank = Build.Seq("tank", 0, 0, "whole", "broken");
         Transform cracks = Build.Obj("cracks").transform;
@@ -41,9 +41,9 @@ public class HangmanFishVersionTests
         game.balons = new MultiDimensionalGameObjectArray[2];
         for (int s = 0; s < 2; s++)
         {
-            game.letterObjects[s] = new MultiDimensionalSpriteArray(2);
-            game.balons[s] = new MultiDimensionalGameObjectArray(2);
-            for (int i = 0; i < 2; i++)
+            game.letterObjects[s] = new MultiDimensionalSpriteArray(Words[s].Length);
+            game.balons[s] = new MultiDimensionalGameObjectArray(Words[s].Length);
+            for (int i = 0; i < Words[s].Length; i++)
             {
                 game.letterObjects[s][i] = Build.Seq("letter", i * 2, 2 + s * 2, Words[s][i].ToString());
                 game.letterObjects[s][i].gameObject.SetActive(false);
@@ -75,25 +75,30 @@ public class HangmanFishVersionTests
                 Player.Click(Button(game, 'X'));
                 Assert.True(game.fishTankCracks[0].activeSelf);
             }
-            for (int i = 0; i < 2; i++)
+            foreach (char c in Words[s].Distinct())
             {
-                Player.Click(Button(game, Words[s][i]));
-                // A tap while the dart flies is ignored.
+                Player.Click(Button(game, c));
+                // A tap while the darts fly is ignored.
                 Player.Click(Button(game, 'X'));
-                GameObject dart = GameObject.Find("dart(Clone)");
-                Player.Touch(dart.GetComponent<Collider2D>(), game.balons[s][i].GetComponent<Collider2D>());
-                Assert.False(game.balons[s][i].activeSelf);
-                Assert.True(game.letterObjects[s][i].gameObject.activeSelf);
+                // One dart flies at each bubble of the letter ("ANA": two at the A's).
+                for (int i = Words[s].IndexOf(c); i >= 0; i = Words[s].IndexOf(c, i + 1))
+                {
+                    GameObject dart = GameObject.Find("dart(Clone)");
+                    Player.Touch(dart.GetComponent<Collider2D>(), game.balons[s][i].GetComponent<Collider2D>());
+                    Player.Step();
+                    Assert.True(dart == null);
+                    Assert.False(game.balons[s][i].activeSelf);
+                    Assert.True(game.letterObjects[s][i].gameObject.activeSelf);
+                }
+                Assert.Null(GameObject.Find("dart(Clone)"));
                 Player.Run(0.5f);
-                Assert.True(dart == null);
             }
             Assert.Null(game.Result);
             Player.Run(1f);
             Assert.False(game.fishTankCracks[0].activeSelf);
         }
         Assert.Equal(1, game.Result);
-        string round2 = "good pop good pop good";
-        Assert.Equal("bad " + round2 + " " + round2, string.Join(" ", Player.Played));
+        Assert.Equal("bad good pop good pop good good pop pop good pop good", string.Join(" ", Player.Played));
         Assert.Empty(Player.Errors);
     }
 

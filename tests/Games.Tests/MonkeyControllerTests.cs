@@ -85,6 +85,10 @@ public class MonkeyControllerTests
         // A banana gives the good clip and an effect.
         Player.Touch(game.polygonCollider2D, game.banane[0].GetComponent<Collider2D>());
         Assert.True(GameObject.Find("effect(Clone)") != null);
+        // Harmless: in the air, a vine of the rope it just left is ignored (and Space again does nothing).
+        Jump(game);
+        Player.Touch(game.polygonCollider2D, GameObject.Find("liana0").GetComponent<Collider2D>());
+        Assert.Null(game.transform.parent);
         Grab(game, "liana1");
         Assert.Equal("liana1", game.transform.parent.name);
         Assert.True(game.rigidBody2D.isKinematic);
@@ -93,7 +97,7 @@ public class MonkeyControllerTests
         Player.Step();
         Assert.Equal(4f / 50f, game.progressbarFill.localScale.y);
 
-        // Harmless mistake: a fall from rope1 costs a life and puts the monkey back on the first vine.
+        // A fall from rope1 costs a life and puts the monkey back on the first vine.
         Fall(game);
         Assert.Equal(new[] { "good", "click", "click", "bad" }, Player.Played);
         Assert.Equal(1, game.lifeHUD._currentLifes);

@@ -67,7 +67,7 @@ public class N_CatchNutsTests
     public void BlinkingNNutsFlyToTheBasketWrongOnesCostALife()
     {
         Player.Reset();
-        Random.InitState(3);
+        Random.InitState(4);
         N_CatchNuts game = Scene(3);
         // Harmless mistake: DOWN on a nut that isn't blinking is ignored.
         Player.Click(game.nuts[(Blinking(game) + 1) % 4]);
@@ -75,9 +75,10 @@ public class N_CatchNutsTests
         List<bool> goods = CatchEach(game);
         Assert.Equal(1, game.Result);
         Assert.Equal(2, goods.FindAll(g => g).Count);
-        int bad = goods.Count - 2;
-        Assert.True(bad > 0);
-        Assert.Equal(3 - bad, game.lifeHUD._currentLifes);
+        // One wrong nut; the win comes with the second n/N, before the last nut blinks.
+        Assert.Equal(3, goods.Count);
+        Assert.Single(game.nuts, n => n.activeSelf);
+        Assert.Equal(2, game.lifeHUD._currentLifes);
         Assert.Equal(goods.ConvertAll(g => g ? "good" : "bad"), Player.Played);
         Assert.Equal("idle_spider", game.spiderAnimator.lastPlayedState);
         Assert.Empty(Player.Errors);

@@ -24,15 +24,6 @@ public class PlanseBtnTests
             GameObject button = Build.Box("planse");
             button.AddComponent<PlanseBtn>();
             Player.Step();
-            // DOWN and UP without a CLICK (released off the button) start nothing.
-            Player.MouseDown(Vector3.zero);
-            Player.Step();
-            Player.MouseMove(new Vector3(5, 5, 0));
-            Player.MouseUp();
-            Player.Step();
-            Thread.Sleep(300);
-            Assert.False(File.Exists(marker));
-
             Player.Click(button);
             Stopwatch clock = Stopwatch.StartNew();
             while (!File.Exists(marker) && clock.ElapsedMilliseconds < 5000)

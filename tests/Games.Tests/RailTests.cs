@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using DG.Tweening;
 using EduUtils.Native;
 using UnityEngine;
@@ -78,6 +79,7 @@ public class RailTests
         // Harmless: a quarter turn that joins the start but leads up, off the grid.
         Player.Click(curve);
         Assert.Equal(new[] { "click" }, Player.Played);
+        Assert.Equal(270f, curve.transform.get2DRotation(), 2);
         Player.Click(curve);
         Assert.Equal(new[] { "click", "click", "good" }, Player.Played);
 
@@ -110,14 +112,23 @@ public class RailTests
         Random.InitState(2);
         RailLevelManager m = Scene(2, 90, 0);
         Player.Step();
-        GameObject start = m.levels[0].grid[0][0].gameObject;
+        GameObject start = m.levels[0].grid[0][0].gameObject, curve = m.levels[0].grid[0][1].gameObject;
+
+        // A rail that turns back: both its ends on its top side, so after a quarter turn the walk
+        // goes start -> curve -> start -> ... ; it ends as a broken path (run aside, so a freeze fails).
+        Rail.ColliderPair ends = curve.GetComponent<RailElement>().activeRail.colliders[0];
+        ends.col1.transform.position = ends.col2.transform.position = new Vector3(1, 0.5f, 0);
+        Thread walk = new Thread(() => Player.Click(curve)) { IsBackground = true };
+        walk.Start();
+        Assert.True(walk.Join(3000));
+        Assert.False(m.levels[0].pathIsComplete);
         Player.Click(start);
         Assert.Equal(1, m.lifeHUD._currentLifes);
         Assert.Null(m.Result);
         Player.Click(start);
         Assert.Equal(0, m.Result);
         Assert.False(m.levels[0].gameObject.activeSelf);
-        Assert.Empty(Player.Played);
+        Assert.Equal(new[] { "click" }, Player.Played);
         Assert.Empty(Player.Errors);
     }
 }

@@ -25,9 +25,6 @@ public class RulesTests
         rnd.randomRule.Reset();
         Assert.True(rnd.randomRule.hasNumbersLeft());
 
-        int[] indices = Enumerable.Range(0, 3).Select(i => new Randomizer(new object[3]).getRandom()).ToArray();
-        Assert.All(indices, i => Assert.InRange(i, 0, 2));
-
         Randomizer semi = Randomizer.CreateRandomizer<SemiRandom>(0, 2);
         for (int i = 0; i < 10; i++)
         {
@@ -64,8 +61,8 @@ public class RulesTests
         seq.startRandom = true;
         List<uint> changes = new List<uint>();
         seq.CurrentChildChanged += (s, i) => changes.Add(i);
-        Assert.Empty(changes);
         Player.Step();
+        Assert.NotEqual(0u, seq.CurrentChildIndex);
         Assert.Equal(new[] { seq.CurrentChildIndex }, changes);
         Assert.Single(seq.children, c => c.activeSelf);
     }

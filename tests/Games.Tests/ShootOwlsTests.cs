@@ -96,6 +96,9 @@ public class ShootOwlsTests
         Assert.Equal(0, owls[0].beenShoot);
 
         Fire(owls[0].transform.position, owls[0]);
+        // The cannon turned to aim at the click point.
+        Transform cannon = GameObject.Find("cannon").transform;
+        Assert.True(Vector3.Dot(cannon.right, (owls[0].transform.position - cannon.position).normalized) > 0.999f);
         Assert.Equal(new[] { "boom" }, Player.Played);
         Assert.Equal(4u, m.number.CurrentChildIndex);
         Assert.True(DOTween.IsTweening(owls[0].transform));
@@ -132,20 +135,31 @@ public class ShootOwlsTests
     {
         Player.Reset();
         Random.InitState(4);
-        ShootOwlsLevelManager m = Scene(2);
+        ShootOwlsLevelManager m = Scene(3);
         Player.Step();
         for (int i = 0; i < 5; i++)
         {
             Fire(new Vector3(4, 0, 0));
         }
-        Assert.Equal(1, m.lifeHUD._currentLifes);
+        Assert.Equal(2, m.lifeHUD._currentLifes);
         Assert.Equal(5u, m.number.CurrentChildIndex);
         Assert.Equal(1, Count("bad"));
 
         Player.Click(m.replayButton);
+        Player.Run(0.25f);
+        Assert.Equal(1, m.lifeHUD._currentLifes);
+        Assert.Equal(2, Count("bad"));
+
+        // On the last life, the shot that empties the counter ends the game.
+        for (int i = 0; i < 4; i++)
+        {
+            Fire(new Vector3(4, 0, 0));
+        }
+        Assert.Null(m.Result);
+        Fire(new Vector3(4, 0, 0));
         Assert.Equal(0, m.lifeHUD._currentLifes);
         Assert.Equal(0, m.Result);
-        Assert.Equal(2, Count("bad"));
+        Assert.Equal(3, Count("bad"));
         Assert.Empty(Player.Errors);
     }
 }

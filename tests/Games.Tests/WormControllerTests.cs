@@ -66,7 +66,8 @@ public class WormControllerTests
         Player.Run(1f);
         Assert.Equal(new Vector3(3, 3.25f, 0), tail.transform.position);
 
-        // Harmless mistake: a bad letter costs a life and goes away in a poof.
+        // Harmless: grass with neither tag is ignored; then a bad letter costs a life and goes away in a poof.
+        Player.Touch(game.GetComponent<Collider2D>(), Build.Box("grass", 3, 3).GetComponent<Collider2D>());
         Touch(game, bad.gameObject);
         Assert.Equal(new[] { "good", "bad" }, Player.Played);
         Assert.True(GameObject.Find("poof(Clone)") != null);
