@@ -136,6 +136,7 @@ public class A_ShootApples : MainGameScript
             if (goodAppleCount >= 4)
             {
                 canClick = false;
+                StopAllCoroutines();
                 foreach (ObjectSequence obj in movingApples)
                 {
                     if (obj != null)
@@ -263,7 +264,9 @@ public class A_ShootApples : MainGameScript
     {
         for (int i = 0; i < movingApples.Length; i++)
         {
-            MoveAnApple(movingApples[i].transform, i);
+            // An apple spiked before its turn is already destroyed and is skipped.
+            if (movingApples[i] != null)
+                MoveAnApple(movingApples[i].transform, i);
             yield return new WaitForSeconds(intervalBetweenMovingApples);
         }
     }

@@ -70,6 +70,8 @@ public class FindAnimals : MainGameScript
                 if (!rndBadAnimal.randomRule.hasNumbersLeft())
                 {
                     // When the bad animals run out, a good one is used instead and counted.
+                    if (!rndGoodAnimal.randomRule.hasNumbersLeft())
+                        rndGoodAnimal.randomRule.Reset();
                     index = rndGoodAnimal.getRandom(false);
                     goodAnimalCount++;
                 }
@@ -118,6 +120,12 @@ public class FindAnimals : MainGameScript
             sManager.Play(badFXClip);
             if (lifeHUD.decreaseLifes() == 0)
             {
+                canClick = false;
+                foreach (ObjectSequence obj in animals)
+                {
+                    if(obj.CurrentChild.activeSelf)
+                        obj.CurrentChild.GetComponent<AnimalController>().canClick = false;
+                }
                 Debug.Log("END GAME BAD");
                 Cursor.visible = true;
                 die(0);

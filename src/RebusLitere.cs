@@ -292,12 +292,13 @@ public class RebusLitere : MainGameScript
             char letter = targetLetter[0];
             // Letters must be marked in word order. A correct letter in the wrong place costs a
             // life like any wrong letter.
-            if (currentSelectedWord[currentLetterIndex] == letter)
+            if (currentLetterIndex < currentSelectedWord.Length && currentSelectedWord[currentLetterIndex] == letter)
             {
                 goodLetters.Add(target);
                 currentLetterIndex++;
                 // CheckIfWordFormed also runs after each unmark. If the marked run does not spell
-                // the word, nothing happens and currentLetterIndex stays at the word length.
+                // the word, nothing happens and currentLetterIndex stays at the word length, so a
+                // further mark counts as a wrong letter.
                 if (currentLetterIndex >= currentSelectedWord.Length)
                 {
                     CheckIfWordFormed();

@@ -7,7 +7,18 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return owner; } }
 
-        public Transform transform { get { return ReferenceEquals(owner, null) ? null : owner.transform; } }
+        /// <summary>Throws MissingReferenceException once the component is destroyed, as Unity does.</summary>
+        public Transform transform
+        {
+            get
+            {
+                if (destroyed)
+                {
+                    throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+                }
+                return ReferenceEquals(owner, null) ? null : owner.transform;
+            }
+        }
 
         public string tag
         {

@@ -91,11 +91,14 @@ public class A_ShootApplesTests
         A_ShootApples game = Scene(2);
         Collider2D[] bad = Picked(game, false);
         Collider2D spike = game.spikes[1].GetComponent<Collider2D>();
-        Player.Touch(bad[0], spike);
+        // A moving apple spiked before its turn to move: the apples after it still start.
+        ObjectSequence early = game.movingApples.Skip(1).First(a => a.CurrentChildIndex >= 2);
+        Player.Touch(early.GetComponent<Collider2D>(), spike);
         Assert.Equal("sad", game.face.CurrentChild.name);
         Assert.Equal(1, game.lifeHUD._currentLifes);
         Assert.Null(game.Result);
-        Player.Step();
+        Player.Run(6.5f);
+        Assert.NotEqual(9f, game.movingApples[3].transform.position.x);
         Player.Touch(bad[1], spike);
         Assert.Equal(0, game.Result);
         Assert.Equal(new[] { "bad", "bad" }, Player.Played);

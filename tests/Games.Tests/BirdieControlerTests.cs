@@ -46,6 +46,7 @@ public class BirdieControlerTests
         Random.InitState(1);
         BirdieControler game = Scene(3);
         Rigidbody2D body = game.GetComponent<Rigidbody2D>();
+        Transform insect = game.transform;
         Player.MouseDown(new Vector3(-4, 0, 0));
         Player.Step();
         Player.MouseUp();
@@ -65,7 +66,7 @@ public class BirdieControlerTests
         Assert.Null(game.Result);
         Player.Run(2f);
         Assert.Equal(1, game.Result);
-        Assert.Equal(new Vector3(9.552136f, 7.609184f, 0), game.transform.position);
+        Assert.Equal(new Vector3(9.552136f, 7.609184f, 0), insect.position);
         Assert.Equal("Interface", SceneManager.GetActiveScene().name);
         Assert.Empty(Player.Errors);
     }

@@ -116,9 +116,14 @@ public class RebusLitereTests
         Player.Click(game.bookImages[0].gameObject);
         Player.Click(game.grids[0][1][0]);
         Assert.Equal(1, game.lifeHud._currentLifes);
+        // The word marked in order beside that stray mark is not taken; one more mark is wrong.
+        for (int j = 0; j < 5; j++)
+        {
+            Player.Click(game.grids[0][0][j]);
+        }
         Player.Click(game.grids[0][2][0]);
         Assert.Equal(0, game.Result);
-        Assert.Equal(new[] { "click", "bad", "click", "bad" }, Player.Played);
+        Assert.Equal("click bad click click click click click click bad".Split(' '), Player.Played);
         Assert.Empty(Player.Errors);
     }
 }
