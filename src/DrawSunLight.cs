@@ -90,7 +90,7 @@ public class DrawSunLight : MonoBehaviour
                 }               
 
                 if (circle != null)
-                    circle.setCurrentChildIndex(Random.Range(0, circle.children.Length-1));
+                    circle.setCurrentChildIndex(Random.Range(0, circle.children.Length));
 
         }
 

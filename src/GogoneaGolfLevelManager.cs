@@ -105,8 +105,8 @@ public class GogoneaGolfLevelManager : MainGameScript
                     Debug.Log("END GAME BAD");
                     if (currentLevel != null)
                     {
-                        // Only the GogoneaGolf component is destroyed here, not its GameObject.
-                        Destroy(currentLevel);
+                        // The whole level is destroyed, so the snail can no longer be played.
+                        Destroy(currentLevel.gameObject);
                         currentLevel = null;
                     }
                     

@@ -64,8 +64,8 @@ public class OwlController : MonoBehaviour
 
     private void ResetWings()
     {
-        leftWing.rotation = Quaternion.identity;
-        rightWing.rotation = Quaternion.identity;
+        leftWing.localRotation = Quaternion.identity;
+        rightWing.localRotation = Quaternion.identity;
     }
     
     public void FlyAway()

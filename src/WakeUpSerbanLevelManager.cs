@@ -74,7 +74,7 @@ public class WakeUpSerbanLevelManager : MainGameScript
 			canClick = false;
 			Debug.Log ("END GAME BAD");
 			if (currentLevel != null) {
-				Destroy (currentLevel);
+				Destroy (currentLevel.gameObject);
 				currentLevel = null;
 			}
 
@@ -89,6 +89,10 @@ public class WakeUpSerbanLevelManager : MainGameScript
 	
 	void levelDone (int doneIndex)
 	{
+		// No level follows once DoSound has ended the game and cleared currentLevel.
+		if (currentLevel == null) {
+			return;
+		}
 		canClick = false;
 		if (doneIndex == 1) {
 			// Only a win moves on; after a loss the same level is loaded again after the delay.
@@ -112,7 +116,7 @@ public class WakeUpSerbanLevelManager : MainGameScript
 				canClick = false;
 				Debug.Log ("END GAME BAD");
 				if (currentLevel != null) {
-					Destroy (currentLevel);
+					Destroy (currentLevel.gameObject);
 					currentLevel = null;
 				}
 

@@ -67,9 +67,11 @@ public class SmallComponentsTests
         Random.InitState(4);
         GameObject portal = Build.Box("portal");
         portal.GetComponent<Collider2D>().isTrigger = true;
-        GameObject other = Build.Obj("otherPortal", 10, 5);
+        GameObject other = Build.Box("otherPortal", 10, 5);
+        other.GetComponent<Collider2D>().isTrigger = true;
         other.transform.eulerAngles = new Vector3(0, 0, 90);
         portal.AddComponent<TeleporterController>().otherPortal = other;
+        other.AddComponent<TeleporterController>().otherPortal = portal;
         GameObject rock = Build.Box("rock", 0, 0);
         GameObject bomba = Build.Box("bomba(Clone)", 0, 0);
         Rigidbody2D body = bomba.AddComponent<Rigidbody2D>();
@@ -79,10 +81,15 @@ public class SmallComponentsTests
         Player.Touch(portal.GetComponent<Collider2D>(), rock.GetComponent<Collider2D>());
         Assert.Equal(Vector3.zero, rock.transform.position);
         Player.Touch(portal.GetComponent<Collider2D>(), bomba.GetComponent<Collider2D>());
+        // Arriving inside the other portal does not send it back until it has left.
+        Player.Touch(other.GetComponent<Collider2D>(), bomba.GetComponent<Collider2D>());
         Assert.Equal(new Vector3(10, 5, 0), bomba.transform.position);
-        // The velocity is turned as the other portal is turned.
+        // The velocity is mirrored, then turned as the other portal is turned.
         Assert.Equal(0f, body.velocity.x, 3);
-        Assert.Equal(3f, body.velocity.y, 3);
+        Assert.Equal(-3f, body.velocity.y, 3);
+        Player.Leave(other.GetComponent<Collider2D>(), bomba.GetComponent<Collider2D>());
+        Player.Touch(other.GetComponent<Collider2D>(), bomba.GetComponent<Collider2D>());
+        Assert.Equal(Vector3.zero, bomba.transform.position);
         Assert.Empty(Player.Errors);
     }
 }
