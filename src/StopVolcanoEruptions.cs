@@ -119,6 +119,7 @@ public class StopVolcanoEruptions : MainGameScript
                             // ended.
                             StopAllCoroutines();
                             canClick = false;
+                            isCounting = false;
                             Debug.Log("END GAME BAD");
                             die(0);
                         }
@@ -178,6 +179,8 @@ public class StopVolcanoEruptions : MainGameScript
             alreadyClicked = new List<ObjectSequence>();
             //restart the eagle
             eagleTransform.position = eagleInitialPosition;
+            // A rock still falling from the last round is stopped, so it hides no smoke of this one.
+            eagleRock.DOKill();
             eagleRock.parent = eagleTransform;
             eagleRock.localPosition = eagleRockInitialPosition;
             //set all smokes to active if not already and deactivates eruptions if are already

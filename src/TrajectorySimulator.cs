@@ -50,10 +50,10 @@ public class TrajectorySimulator : MonoBehaviour
             return;
         }
 
-        if (ball != null)
+        if (ball != null && isBallThrown)
         {
-            // A ball that falls below the screen or comes to rest is replaced, which allows
-            // another throw.
+            // A thrown ball that falls below the screen or comes to rest is replaced, which
+            // allows another throw.
             if (ball.transform.position.y < -10 || ballRigidBody2D.velocity == Vector2.zero)
             {
                 Destroy(ball);
@@ -126,7 +126,7 @@ public class TrajectorySimulator : MonoBehaviour
             Vector3 pos = new Vector3(pStartPosition.x + dx, pStartPosition.y + dy, 2);
             trajectoryGridPoints[i].transform.position = pos;
             trajectoryGridPoints[i].GetComponent<SpriteRenderer>().enabled = true;
-            trajectoryGridPoints[i].transform.eulerAngles = new Vector3(0, 0, Mathf.Atan2(pVelocity.y - (Physics.gravity.magnitude) * fTime, pVelocity.x) * Mathf.Rad2Deg);
+            trajectoryGridPoints[i].transform.eulerAngles = new Vector3(0, 0, Mathf.Atan2(pVelocity.y - (Physics2D.gravity.magnitude) * fTime, pVelocity.x) * Mathf.Rad2Deg);
             fTime += 0.05f;
         }
     }

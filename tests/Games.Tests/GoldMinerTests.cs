@@ -130,6 +130,8 @@ public class GoldMinerTests
         GoldMiner m = Scene(1, 2, 3);
         Player.Run(4);
         Assert.True(m.bursuc.transform.position.x > -8);
+        // The badger running over the hook's collider ignores it.
+        Player.Touch(m.bursuc.GetComponent<Collider2D>(), m.hook.hook.gameObject.AddComponent<BoxCollider2D>());
         GoldMinerItem stolen = m.itemsOnScreen.First(i => i.good);
         Player.Touch(m.bursuc.GetComponent<Collider2D>(), stolen.sprites.CurrentChild.GetComponent<Collider2D>());
         Assert.Equal(new[] { "bad" }, Player.Played);

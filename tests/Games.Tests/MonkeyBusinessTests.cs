@@ -65,6 +65,10 @@ public class MonkeyBusinessTests
         Random.InitState(3);
         MonkeyBusiness g = Scene(2, 3);
         Player.Run(0.6f);
+        // While aiming, the ball waiting on the nose stays the same one.
+        Transform waiting = g.trajectorySimulator.nosePosition.GetChild(0);
+        Player.Step();
+        Assert.True(waiting != null);
 
         // Harmless: a throw that misses falls off screen and the ball comes back for another try.
         Vector3 at = new Vector3(-2, 1, 0);
