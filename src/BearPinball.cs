@@ -76,9 +76,8 @@ public class BearPinball : MainGameScript
         // Holds the letter choices for the non-zero case, since child index 0 is kept for the good
         // circle.
         rndLetter = new Randomizer(1, 9, false);
-        // Built from pads, but its result indexes letterSpawnGridPoints, so that array needs at
-        // least as many entries as pads.
-        rndPosition = new Randomizer(pads, false);
+        // Picks among all letterSpawnGridPoints, which its result indexes.
+        rndPosition = new Randomizer(letterSpawnGridPoints, false);
 
         putQ();
     }
@@ -154,10 +153,10 @@ public class BearPinball : MainGameScript
                     other.gameObject.GetComponent<CircleCollider2D>().sharedMaterial = null;
                     hamacTransform.localScale = new Vector3(hamacTransform.localScale.x - shrinkAmount, 1, 1);
                     hamacTransform.position = new Vector3(hamacTransform.position.x, hamacTransform.position.y - goDownAmount, 0);
-                    // Both supports take their angle from supports[0], and the z value read here
-                    // is a quaternion component, not degrees.
-                    supports[0].Rotate(new Vector3(0, 0, supports[0].rotation.z - supportRotateAngle));
-                    supports[1].Rotate(new Vector3(0, 0, supports[0].rotation.z + supportRotateAngle));
+                    // Each good circle tilts the two supports by supportRotateAngle degrees, in
+                    // opposite directions.
+                    supports[0].Rotate(new Vector3(0, 0, -supportRotateAngle));
+                    supports[1].Rotate(new Vector3(0, 0, supportRotateAngle));
                 }
                     
             }

@@ -166,6 +166,7 @@ public class BirdieControler : MainGameScript
         transform.position = flyInitialPosition;
         gameObject.SetActive(true);
         bgMoveAnimation.DOPlay();
+        body.velocity = Vector2.zero;
         body.isKinematic = false;
         isPaused = false;
     }
@@ -247,6 +248,7 @@ public class BirdieControler : MainGameScript
         Destroy(other.gameObject);
         if (lifeHUD.decreaseLifes() == 0)
         {
+            isDead = true;
             DOTween.KillAll();
             body.isKinematic = true;
             die(0);

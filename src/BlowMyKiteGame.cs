@@ -81,9 +81,7 @@ public class BlowMyKiteGame : MainGameScript
                 collected++;
                 if (collected >= toCollect)
                 {
-                    // StopCoroutine with a string stops only coroutines started by name, and
-                    // Update starts doBlow by IEnumerator.
-                    StopCoroutine("doBlow");
+                    StopAllCoroutines();
                     CancelInvoke();
                     blower.canMove = true;
                     kite.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
@@ -102,7 +100,7 @@ public class BlowMyKiteGame : MainGameScript
                 sManager.Play(badFXClip);
                 if (lifeHUD.decreaseLifes() == 0)
                 {
-                    StopCoroutine("doBlow");
+                    StopAllCoroutines();
                     CancelInvoke();
                     blower.canMove = true;
                     kite.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;

@@ -40,6 +40,7 @@ public class N_CatchNuts : MainGameScript {
     private TimeCalculator timeCalc;
     private bool nutWasUsed;
     private int goodNLettersCount;
+    private Coroutine blinkCoroutine;
 
     private SoundManager sManager;
     private SoundClip goodFXClip;
@@ -83,7 +84,7 @@ public class N_CatchNuts : MainGameScript {
             // this nut as missed.
             CancelInvoke();
             canClick = false;
-            StopAllCoroutines();
+            StopCoroutine(blinkCoroutine);
             blinkNut.SetActive(false);
 
             // Marks the nut as handled so StopBlinking does not charge it again.
@@ -244,7 +245,7 @@ public class N_CatchNuts : MainGameScript {
         if (currentNutIndex > -1) {
             int tempNutIndex = currentNutIndex;
 
-            StopAllCoroutines();
+            StopCoroutine(blinkCoroutine);
             blinkNut.SetActive(false);
 
             if (!nutWasUsed) {
@@ -298,12 +299,13 @@ public class N_CatchNuts : MainGameScript {
         Debug.Log("currentNutIndex: " + currentNutIndex);
 
         blinkNut.transform.position = nutSequences[currentNutIndex].transform.position;
-        StartCoroutine(BlinkAnimation(currentNutIndex));
+        blinkCoroutine = StartCoroutine(BlinkAnimation(currentNutIndex));
     }
 
 
     /// <summary>
-    /// Toggles the highlight every nutBlinkSpeed seconds until StopAllCoroutines ends it.
+    /// Toggles the highlight every nutBlinkSpeed seconds until StopCoroutine ends it; a spider's
+    /// climb keeps running.
     /// </summary>
     private IEnumerator BlinkAnimation(int nutIndex) {
         while (true) {

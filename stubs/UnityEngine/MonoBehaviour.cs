@@ -30,9 +30,9 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        /// <summary>Stops only coroutines started by name; none are (no StartCoroutine(string)), so it stops nothing.</summary>
-        public void StopCoroutine(string methodName)
+        public void StopCoroutine(Coroutine routine)
         {
+            routine.done = true;
         }
 
         public void StopAllCoroutines()
