@@ -84,9 +84,8 @@ public class DrawSunLightLevelManager : MainGameScript
                 Debug.Log("END GAME BAD");
                 if(currentLevel != null)
                 {
-                    // This destroys the DrawSunLight component only, leaving its objects in the
-                    // scene.
-                    Destroy(currentLevel);
+                    // The whole level is destroyed, so nothing of it stays in the scene.
+                    Destroy(currentLevel.gameObject);
                     currentLevel = null;
                 }
                 die(0);

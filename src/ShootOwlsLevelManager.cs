@@ -93,9 +93,8 @@ public class ShootOwlsLevelManager : MainGameScript
                     Debug.Log("END GAME BAD");
                     if (currentLevel != null)
                     {
-                        // This destroys the ShootOwls component, not its GameObject, so the level
-                        // stays visible.
-                        Destroy(currentLevel);
+                        // The whole level is destroyed, so it does not stay visible.
+                        Destroy(currentLevel.gameObject);
                         currentLevel = null;
                     }
                     die(0);
@@ -136,7 +135,7 @@ public class ShootOwlsLevelManager : MainGameScript
                 Debug.Log("END GAME BAD");
                 if (currentLevel != null)
                 {
-                    Destroy(currentLevel);
+                    Destroy(currentLevel.gameObject);
                     currentLevel = null;
                 }
                 die(0);
@@ -167,7 +166,7 @@ public class ShootOwlsLevelManager : MainGameScript
                 Debug.Log("END GAME BAD");
                 if (currentLevel != null)
                 {
-                    Destroy(currentLevel);
+                    Destroy(currentLevel.gameObject);
                     currentLevel = null;
                 }
                 die(0);
