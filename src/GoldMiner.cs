@@ -143,8 +143,9 @@ public class GoldMiner : EduUtils.Interface.MainGameScript
 			return;
 
 		GoldMinerItem item = other.transform.parent.gameObject.GetComponent<GoldMinerItem>();		
-		// The hook and any collider outside an item have no GoldMinerItem and are ignored.
-		if (item == null)
+		// The hook and any collider outside an item have no GoldMinerItem and are ignored, as is
+		// the item hanging on the hook.
+		if (item == null || item.transform.parent == hook.hookTarget)
 			return;
 					
 		Debug.Log(item.letters.CurrentChild.name);

@@ -78,6 +78,8 @@ public class GoldMinerTests
         if (item != null)
         {
             Player.Touch(m.hook.GetComponent<Collider2D>(), item.sprites.CurrentChild.GetComponent<Collider2D>());
+            // The badger passing the item on the hook leaves it there.
+            Player.Touch(m.bursuc.GetComponent<Collider2D>(), item.sprites.CurrentChild.GetComponent<Collider2D>());
         }
         Player.Run(1.5f);
     }
