@@ -52,9 +52,9 @@ public class TrajectorySimulator : MonoBehaviour
 
         if (ball != null && isBallThrown)
         {
-            // A thrown ball that falls below the screen or comes to rest is replaced, which
-            // allows another throw.
-            if (ball.transform.position.y < -10 || ballRigidBody2D.velocity == Vector2.zero)
+            // A thrown ball that falls below the screen or comes to rest (its body sleeps; one just
+            // thrown is awake before physics moves it) is replaced, which allows another throw.
+            if (ball.transform.position.y < -10 || ballRigidBody2D.IsSleeping())
             {
                 Destroy(ball);
                 createBall();
